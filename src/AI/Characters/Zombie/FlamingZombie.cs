@@ -1,0 +1,27 @@
+namespace ZombieShooterXXL.AI.Characters.Zombie
+{
+	/// <summary>
+	/// Zombie that explodes on reaching the player.
+	/// </summary>
+	public class FlamingZombie : Zombie
+	{
+    public FlamingZombie()
+    {
+    }
+    
+    public override void Update()
+    {
+      base.Update();
+      // explode if in end position and alive
+      if (IsPlayerReached() && !IsDead())
+      {
+        Entities.Player player = Tools.Singleton<Management.GameManager>.Instance.Player;
+        // Integer division: with healthPointsMax 100 this removes 25 per zombie.
+        player.HealthPoints -= player.healthPointsMax / 4; // remove X% PlayerHealth
+        // Die marks it dead, so the next Update fails the IsDead test and the damage is applied
+        // only once.
+        Die();
+      }
+    }
+	}
+}
