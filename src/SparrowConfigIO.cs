@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using UnityEngine;
-using Sparrow;
+using static Sparrow;
 using SparrowConfig;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Sparrow;
+using static Sparrow;
 
 namespace SparrowConfig
 {

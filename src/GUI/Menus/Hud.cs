@@ -7,7 +7,6 @@ using ZombieShooterXXL.Management;
 using ZombieShooterXXL.Management.Statistics;
 using ZombieShooterXXL.Props.Turrets;
 using ZombieShooterXXL.Props.Weapons;
-using ZombieShooterXXL.Props.WinCondition;
 using ZombieShooterXXL.Tools;
 
 namespace ZombieShooterXXL.GUI.Menus

@@ -3,7 +3,6 @@ using ZombieShooterXXL.AI.Characters.GenericCharacter;
 using ZombieShooterXXL.AI.Pathing;
 using ZombieShooterXXL.Management;
 using ZombieShooterXXL.Management.Killing;
-using ZombieShooterXXL.Management.Spawning;
 using ZombieShooterXXL.Tools;
 using ZombieShooterXXL.Tools.Model;
 using ZombieShooterXXL.Tools.StateMachine;

@@ -1,4 +1,3 @@
-using ZombieShooterXXL.AI.States;
 using ZombieShooterXXL.AI.Characters.GenericCharacter;
 
 namespace ZombieShooterXXL.AI.Characters.Survivor

@@ -15,7 +15,7 @@ namespace ZombieShooterXXL.AI.Characters.Zombie
       // explode if in end position and alive
       if (IsPlayerReached() && !IsDead())
       {
-        Entities.Player player = Tools.Singleton<Management.GameManager>.Instance.Player;
+        Player player = Tools.Singleton<Management.GameManager>.Instance.Player;
         // Integer division: with healthPointsMax 100 this removes 25 per zombie.
         player.HealthPoints -= player.healthPointsMax / 4; // remove X% PlayerHealth
         // Die marks it dead, so the next Update fails the IsDead test and the damage is applied

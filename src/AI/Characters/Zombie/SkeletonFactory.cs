@@ -3,7 +3,6 @@ using ZombieShooterXXL.AI.Characters;
 using ZombieShooterXXL.AI.Characters.GenericCharacter;
 using ZombieShooterXXL.Management;
 using ZombieShooterXXL.Management.Killing;
-using ZombieShooterXXL.Management.Spawning;
 using ZombieShooterXXL.Tools;
 
 namespace ZombieShooterXXL.AI.Characters.Zombie

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZombieShooterXXL.AI.Characters.Humanoid;
-using ZombieShooterXXL.AI.States;
 using ZombieShooterXXL.Management;
 using ZombieShooterXXL.Tools;
 
@@ -23,7 +22,7 @@ namespace ZombieShooterXXL.AI.Characters.Zombie
 		{
       // set player as target
       PathFollower.seek = true;
-      Entities.Player player = Singleton<GameManager>.Instance.Player;
+      Player player = Singleton<GameManager>.Instance.Player;
       if (player)
       {
         PathFollower.seekTarget = player.transform;
@@ -34,7 +33,7 @@ namespace ZombieShooterXXL.AI.Characters.Zombie
     public override void Update()
     {
       // test if player is dead
-      Entities.Player player = Singleton<GameManager>.Instance.Player;
+      Player player = Singleton<GameManager>.Instance.Player;
       // danceStarted stops the dance animation from restarting on every frame.
       if (player && player.isDead && !danceStarted)
       {

@@ -1,5 +1,4 @@
 using ZombieShooterXXL.AI.Characters.GenericCharacter;
-using ZombieShooterXXL.AI.States;
 
 namespace ZombieShooterXXL.AI.Characters.Zombie
 {

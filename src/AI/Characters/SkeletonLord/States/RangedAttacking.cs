@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using ZombieShooterXXL.AI.Characters.GenericCharacter;
-using ZombieShooterXXL.AI.Characters.SkeletonStates;
 using ZombieShooterXXL.Tools.StateMachine;
 using ZombieShooterXXL.AI.Characters.GenericCharacter.States;
 

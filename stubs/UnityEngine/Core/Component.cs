@@ -1,0 +1,67 @@
+// Stand-in for the engine (UnityEngine): Component and Behaviour, the parts attached to a GameObject.
+using System;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject owner;
+		// Life cycle state kept by EngineHost.
+		internal bool awoken;
+		internal bool enableNotified;
+		internal bool started;
+
+		internal override string GetName() { return owner != null ? owner.name : base.GetName(); }
+		internal override void SetName(string value) { if( owner != null ) owner.name = value; else base.SetName(value); }
+
+		public GameObject gameObject { get { return owner; } }
+		public Transform transform { get { return owner.transform; } }
+
+		public string tag
+		{
+			get { return owner.tag; }
+			set { owner.tag = value; }
+		}
+
+		public bool CompareTag(string tag) { return owner.tag == tag; }
+
+		public Component GetComponent(Type type) { return owner.GetComponent(type); }
+		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
+		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
+		public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() where T : Component { return owner.GetComponentInChildren<T>(); }
+		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return owner.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return owner.GetComponentsInChildren<T>(includeInactive); }
+		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
+
+		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
+
+		public Animation animation { get { return owner.animation; } }
+		public AudioSource audio { get { return owner.audio; } }
+		public Rigidbody rigidbody { get { return owner.rigidbody; } }
+		public Collider collider { get { return owner.collider; } }
+		public Camera camera { get { return owner.camera; } }
+		public Renderer renderer { get { return owner.renderer; } }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool enabledFlag = true;
+
+		public bool enabled
+		{
+			get { return enabledFlag; }
+			set
+			{
+				if( enabledFlag == value ) return;
+				enabledFlag = value;
+				EngineHost.RefreshEnabled(this);
+			}
+		}
+
+		public bool isActiveAndEnabled { get { return enabledFlag && owner.activeInHierarchy; } }
+	}
+}
