@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using ZombieShooterXXL.GUI;
 using ZombieShooterXXL.GUI.Components;
@@ -9,7 +10,6 @@ using ZombieShooterXXL.GUI.Menus;
 using ZombieShooterXXL.GUI.Menus.CashShop;
 using ZombieShooterXXL.GUI.Menus.CashShop.Components;
 using ZombieShooterXXL.Management;
-using ZombieShooterXXL.Tools;
 
 /// <summary>
 /// The Graveyard's GUI: root with camera, GuiManager and MenuManager; the HUD; the pause, game
@@ -18,12 +18,12 @@ using ZombieShooterXXL.Tools;
 public static class GraveyardGui
 {
 	/// <summary>The store's products of the cash shop: id, price text, levels, gold, remove ads.</summary>
-	static readonly (string id, string price, int levels, int dollars, bool removeAds)[] Products =
+	static readonly (string id, float price, int levels, int dollars, bool removeAds)[] Products =
 	{
-		("levels_5", "0.99 EUR", 5, 0, false),
-		("levels_10", "1.99 EUR", 10, 0, false),
-		("gold_10000", "0.99 EUR", 0, 10000, false),
-		("remove_ads", "1.99 EUR", 0, 0, true),
+		("levels_5", 0.99f, 5, 0, false),
+		("levels_10", 1.99f, 10, 0, false),
+		("gold_10000", 0.99f, 0, 10000, false),
+		("remove_ads", 1.99f, 0, 0, true),
 	};
 
 	/// <summary>Builds the GUI; call it after the managers, world and player. Returns the GUI root.</summary>
@@ -136,8 +136,8 @@ public static class GraveyardGui
 	static Button SoundButton(Transform parent, Vector3 local)
 	{
 		var button = Kit.Button("Sound", parent, local);
-		Kit.Image("On", button.transform, Vector3.zero, 48, 48);
-		Kit.Image("Off", button.transform, Vector3.zero, 48, 48);
+		Kit.Label("On", button.transform, Vector3.zero, "sound on");
+		Kit.Label("Off", button.transform, Vector3.zero, "sound off");
 		return button;
 	}
 
@@ -165,9 +165,9 @@ public static class GraveyardGui
 		menu.disableBackButton = true;
 		var m = menu.transform;
 		menu.titleWin = Kit.Add<GuiComponent>("Win", m, new Vector3(0f, 4f, 0f));
-		Kit.Image("Title", menu.titleWin.transform, Vector3.zero, 512, 96);
+		Kit.Label("Title", menu.titleWin.transform, Vector3.zero, "you win");
 		menu.titleLose = Kit.Add<GuiComponent>("Lose", m, new Vector3(0f, 4f, 0f));
-		Kit.Image("Title", menu.titleLose.transform, Vector3.zero, 512, 96);
+		Kit.Label("Title", menu.titleLose.transform, Vector3.zero, "game over");
 
 		string[] names = { "Kills", "Headshots", "MultiKills", "Waves", "Score", "Xp", "Gold" };
 		var texts = new SpriteText[names.Length];
@@ -223,7 +223,7 @@ public static class GraveyardGui
 		row.buttonStatAmmo = Kit.Button("UpgradeAmmo", r, new Vector3(2f, -1.1f, 0f), 96, 48);
 		row.statBarReload = StatBar("ReloadBar", r, new Vector3(3.5f, -0.4f, 0f));
 		row.buttonStatReload = Kit.Button("UpgradeReload", r, new Vector3(3.5f, -1.1f, 0f), 96, 48);
-		row.unlockRoot = Kit.Go("Unlock", r, new Vector3(0f, -0.8f, -0.1f));
+		row.unlockRoot = Kit.Go("UnlockRoot", r, new Vector3(0f, -0.8f, -0.1f));
 		row.buttonUnlock = Kit.Button("Unlock", row.unlockRoot.transform, new Vector3(4.8f, 0f, 0f), 96, 64);
 		row.textUnlockLevel = Kit.Text("UnlockLevel", row.unlockRoot.transform, new Vector3(4.8f, 0.5f, 0f));
 		Kit.Prefab(row.gameObject);
@@ -253,8 +253,8 @@ public static class GraveyardGui
 		menu.cashRows = new List<CashRow>();
 		foreach (var p in Products)
 		{
-			Sparrow.SetPurchasePrice(p.id, p.price);
-			menu.cashRows.Add(CashRowPrefab(p.id, p.levels, p.dollars, p.removeAds));
+			Sparrow.SetPurchasePrice(p.id, p.price.ToString("0.00", CultureInfo.InvariantCulture) + " EUR");
+			menu.cashRows.Add(CashRowPrefab(p.id, p.price, p.levels, p.dollars, p.removeAds));
 		}
 		menu.buttonResume = Kit.Button("Resume", m, new Vector3(-7f, -4f, 0f));
 		menu.textLevel = Kit.Text("Level", m, new Vector3(-6f, 4f, 0f));
@@ -263,11 +263,12 @@ public static class GraveyardGui
 	}
 
 	/// <summary>A cash shop row (a prefab named after its product), pivot on its top edge.</summary>
-	static CashRow CashRowPrefab(string id, int levels, int dollars, bool removeAds)
+	static CashRow CashRowPrefab(string id, float price, int levels, int dollars, bool removeAds)
 	{
 		var row = Kit.Add<CashRow>(id, null, Vector3.zero);
 		var r = row.transform;
 		row.purchaseID = id;
+		row.price = price;
 		row.levels = levels;
 		row.dollars = dollars;
 		row.removeAds = removeAds;

@@ -140,6 +140,7 @@ public static class GraveyardPrefabs
 		go.GetComponent<BoxCollider>().size = new Vector3(0.08f, 0.08f, 0.15f);
 		var shell = go.AddComponent<Shell>();
 		shell.explosion = ExplosionPrefab();
+		shell.startingVelocity = new Vector3(0f, 1.5f, 30f);
 		return EngineHost.MakePrefab(go);
 	}
 
@@ -381,7 +382,7 @@ public static class GraveyardPrefabs
 
 	/// <summary>
 	/// A character of script T (not yet a prefab): PathFollower, kinematic Rigidbody, body box
-	/// (reaching a little below its feet), "Head" (box, tag CharacterHead, ColliderCallback),
+	/// (from a little below its feet up to the neck), "Head" (box, tag CharacterHead, ColliderCallback),
 	/// Animation with every state's clip (the attack*event clips throw the fireball), AudioSource
 	/// and sounds.
 	/// </summary>
@@ -397,8 +398,8 @@ public static class GraveyardPrefabs
 		body.isKinematic = true;
 		body.useGravity = false;
 		var box = Get<BoxCollider>(go);
-		box.center = new Vector3(0f, 0.85f, 0f);
-		box.size = new Vector3(0.6f, 1.9f, 0.6f);
+		box.center = new Vector3(0f, 0.7f, 0f);
+		box.size = new Vector3(0.6f, 1.5f, 0.6f);
 
 		var head = Kit.Go("Head", go.transform, new Vector3(0f, 1.6f, 0f), typeof(BoxCollider));
 		head.tag = "CharacterHead";

@@ -57,7 +57,7 @@ public static class GraveyardScene
 	static readonly Vector3[] SafeZones = { new Vector3(-12f, 0f, 4f), new Vector3(12f, 0f, 4f) };
 
 	/// <summary>Barrel spots, off to the sides of the paths.</summary>
-	static readonly Vector3[] BarrelPoints = { new Vector3(-6f, 0f, 5f), new Vector3(6f, 0f, 6f), new Vector3(-9f, 0f, 11f), new Vector3(9f, 0f, 10f) };
+	static readonly Vector3[] BarrelPoints = { new Vector3(-4.5f, 0f, 6f), new Vector3(5f, 0f, 7f), new Vector3(-8f, 0f, 12f), new Vector3(8f, 0f, 12f) };
 
 	/// <summary>
 	/// The waves: one string a wave, groups split by spaces, a letter a creature (Z zombie, F fat

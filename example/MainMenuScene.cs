@@ -6,6 +6,7 @@ using ZombieShooterXXL.GUI.Components;
 using ZombieShooterXXL.GUI.Menus;
 using ZombieShooterXXL.Management;
 using ZombieShooterXXL.Management.Audio;
+using ZombieShooterXXL.Management.Statistics;
 using ZombieShooterXXL.Props.Weapons;
 
 /// <summary>
@@ -29,6 +30,8 @@ public static class MainMenuScene
 		managers.AddComponent<GameManager>();
 		managers.AddComponent<RewiredPlayer>();
 		AudioManagerOn(managers);
+		// WeaponManager registers its weapons with the session's statistics.
+		managers.AddComponent<Session>();
 		var weaponManager = managers.AddComponent<WeaponManager>();
 		weaponManager.weaponPrefabs = GraveyardPrefabs.Weapons();
 		weaponManager.weaponOrder = new List<WeaponID> { WeaponID.M1911, WeaponID.AK47, WeaponID.Shotgun, WeaponID.M79, WeaponID.SVD, WeaponID.Minigun };
@@ -75,8 +78,8 @@ public static class MainMenuScene
 		mainMenu.buttonStart = Kit.Button("Start", buttons, new Vector3(0f, 1.5f, 0f), 256, 96);
 		mainMenu.buttonStart.menuEnable = levelSelect;
 		mainMenu.buttonToggleSound = Kit.Button("Sound", buttons, new Vector3(0f, 0f, 0f));
-		Kit.Image("On", mainMenu.buttonToggleSound.transform, Vector3.zero, 48, 48);
-		Kit.Image("Off", mainMenu.buttonToggleSound.transform, Vector3.zero, 48, 48);
+		Kit.Label("On", mainMenu.buttonToggleSound.transform, Vector3.zero, "sound on");
+		Kit.Label("Off", mainMenu.buttonToggleSound.transform, Vector3.zero, "sound off");
 		mainMenu.buttonScore = Kit.Button("Score", buttons, new Vector3(-2f, -1.5f, 0f));
 		mainMenu.buttonLeaderboard = Kit.Button("Leaderboard", buttons, new Vector3(2f, -1.5f, 0f));
 		mainMenu.textLevel = Kit.Text("Level", m, new Vector3(-6f, 4f, 0f));

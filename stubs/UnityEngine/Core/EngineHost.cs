@@ -246,15 +246,19 @@ namespace UnityEngine
 			startQueue = waiting;
 		}
 
+		// Only behaviours that are enabled and active when the pass begins get it this frame: one
+		// switched on during the pass waits for the next frame.
 		static void Call(string message)
 		{
-			int count = behaviours.Count;
-			for( int i = 0; i < count; i++ ) {
-				var mb = behaviours[i];
-				if( mb.destroyed || !mb.started || !mb.enabledFlag || !Messages.Has(mb.GetType(), message) ) continue;
-				if( !mb.owner.activeInHierarchy ) continue;
-				Messages.Send(mb, message, null, false);
+			var ready = behaviours.FindAll(mb => Ready(mb, message));
+			foreach( var mb in ready ) {
+				if( Ready(mb, message) ) Messages.Send(mb, message, null, false);
 			}
+		}
+
+		static bool Ready(MonoBehaviour mb, string message)
+		{
+			return !mb.destroyed && mb.started && mb.enabledFlag && mb.owner.activeInHierarchy && Messages.Has(mb.GetType(), message);
 		}
 
 		internal static void SendToAll(string message)
