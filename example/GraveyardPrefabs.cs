@@ -43,11 +43,11 @@ public static class GraveyardPrefabs
 		var eject = Particles("BulletEject", 0.5f, 0.5f);
 
 		var m1911 = WeaponPrefab<Weapon>(WeaponID.M1911, flash, eject, false);
-		Stats(m1911, unlockLevel: 0, damage: 4, magazine: 8, clips: 0, price: 0, fire: 0.35f, reload: 1.2f, recoil: 2f, accuracy: 1f);
+		Stats(m1911, unlockLevel: 0, damage: 5, magazine: 8, clips: 0, price: 0, fire: 0.35f, reload: 1.2f, recoil: 2f, accuracy: 1f);
 		m1911.unlimitedAmmo = true;
 
 		var ak47 = WeaponPrefab<Weapon>(WeaponID.AK47, flash, eject, false);
-		Stats(ak47, unlockLevel: 1, damage: 3, magazine: 30, clips: 4, price: 50, fire: 0.1f, reload: 2f, recoil: 1f, accuracy: 0.98f);
+		Stats(ak47, unlockLevel: 1, damage: 4, magazine: 30, clips: 4, price: 50, fire: 0.1f, reload: 2f, recoil: 1f, accuracy: 0.98f);
 
 		var shotgun = WeaponPrefab<Shotgun>(WeaponID.Shotgun, flash, eject, false);
 		Stats(shotgun, unlockLevel: 3, damage: 24, magazine: 6, clips: 4, price: 80, fire: 0.8f, reload: 2.5f, recoil: 6f, accuracy: 0.9f);
@@ -301,6 +301,7 @@ public static class GraveyardPrefabs
 	public static GameObject FlameZombie()
 	{
 		var zombie = CharacterPrefab<FlamingZombieScript>("FlameZombie", 10, PhysicalMaterial.Flesh);
+		zombie.deathEffect = Particles("FireBurst", 0.5f, 0.5f);
 		Rewards(zombie, score: 20, xp: 100, gold: 10, PickupType.Barrel, PickupType.DoubleScore);
 		return EngineHost.MakePrefab(zombie.gameObject);
 	}
@@ -340,7 +341,7 @@ public static class GraveyardPrefabs
 	/// <summary>The boss: throws a fireball from a hand at each attack clip's event.</summary>
 	public static GameObject SkeletonLord()
 	{
-		var lord = CharacterPrefab<SkeletonLordScript>("SkeletonLord", 120, PhysicalMaterial.Concrete);
+		var lord = CharacterPrefab<SkeletonLordScript>("SkeletonLord", 80, PhysicalMaterial.Concrete);
 		lord.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 		lord.damage = 4;
 		lord.flinchChance = 10f;

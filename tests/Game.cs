@@ -22,9 +22,14 @@ public class Game
 	{
 		Console.SetOut(Log);
 		EngineHost.Reset();
-		// The profile is a static singleton that outlives the engine reset and src/ has no reset for it.
-		typeof(PlayerProfile).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		ForgetProfile();
 		Host.Start();
+	}
+
+	/// <summary>Drops the static PlayerProfile (it outlives EngineHost.Reset; src/ has no reset for it).</summary>
+	public static void ForgetProfile()
+	{
+		typeof(PlayerProfile).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>Runs host commands (see shared/scenes.md) and returns what they printed.</summary>
