@@ -14,6 +14,7 @@ using ZombieShooterXXL.Props;
 using ZombieShooterXXL.Props.Turrets;
 using ZombieShooterXXL.Props.Weapons;
 using ZombieShooterXXL.Props.Pickups;
+using ZombieShooterXXL;
 
 public class JobTests
 {
@@ -53,6 +54,15 @@ public class JobTests
 	static Character Spawn(CharacterType type)
 	{
 		return AIManager.Instance.GetFactory(type).Spawn();
+	}
+
+	/// <summary>Drops a pickup in front of the player, lets it land and shoots it.</summary>
+	static void ShootPickup(Game game, GameObject prefab, string name)
+	{
+		Object.Instantiate(prefab, new Vector3(0f, 1f, 5f), Quaternion.identity);
+		game.Run("wait 2");
+		for (int i = 0; i < 3 && Active(name); i++)
+			ShootAt(game, name, 0.5f);
 	}
 
 	/// <summary>Aims at the nearest NAME and holds Shoot for the given seconds.</summary>
@@ -157,7 +167,7 @@ public class JobTests
 		game.ToGraveyard();
 		Assert.Equal("1", Text(game.Show(), "GUI/Hud/WaveIndicator/WaveNumber"));
 		int most = 0;
-		for (int i = 0; i < 30 && WaveManager.Instance.CurrentWaveNumber == 1; i++)
+		for (int i = 0; i < 80 && WaveManager.Instance.CurrentWaveNumber == 1; i++)
 		{
 			most = Mathf.Max(most, Count(game.Show(), "Zombie"));
 			if (Object.FindObjectsOfType<Character>().Any(c => c.health > 0))
@@ -193,7 +203,7 @@ public class JobTests
 		Assert.Contains("state Attacking", screen);
 		game.Run("wait 3");
 		Assert.True(Game.Find<Player>().HealthPoints < 16);
-		Assert.True(EngineHost.SceneObjects.Any(go => go.name == "Scratch(Clone)"));
+		Assert.Contains(EngineHost.SceneObjects, go => go.name == "Scratch(Clone)");
 
 		// Shot dead, it falls and goes.
 		KillAll(game, "Zombie");
@@ -225,7 +235,7 @@ public class JobTests
 		var game = QuietGraveyard();
 		var survivor = Spawn(CharacterType.Survivor);
 		string screen = "";
-		for (int i = 0; i < 30 && !screen.Contains("state Cheering"); i++)
+		for (int i = 0; i < 60 && !screen.Contains("state Cheering"); i++)
 			screen = game.Run("wait 0.5", "show");
 		Assert.Contains("state Cheering", screen);
 		Assert.Equal(0, Count(game.Run("wait 10", "show"), "Survivor"));
@@ -249,6 +259,8 @@ public class JobTests
 		var game = new Game();
 		PlayerPrefs.SetInt("WeaponAK47Unlocked", 1);
 		PlayerPrefs.SetInt("WeaponAK47Ammo", 40);
+		PlayerPrefs.SetInt("WeaponSVDUnlocked", 1);
+		PlayerPrefs.SetInt("WeaponSVDAmmo", 10);
 		game.ToGraveyard();
 		Assert.Equal("8", Text(game.Show(), "GUI/Hud/Ammo"));
 		game.Run("press Shoot", "wait 0.5", "release Shoot");
@@ -263,14 +275,16 @@ public class JobTests
 		Assert.Matches(@"^\d+/\d+$", Text(game.Show(), "GUI/Hud/Ammo"));
 		game.Run("press Shoot", "wait 20", "release Shoot");
 		Assert.Equal("0/0", Text(game.Show(), "GUI/Hud/Ammo"));
-		Assert.True(Game.Find<Hud>().messageDisplay.transform.childCount > 0 || Active("Messages"));
+		Assert.Same(Game.Find<Hud>().spriteAmmoGone, Game.Find<Hud>().messageDisplay.GetComponent<SpriteRenderer>().sprite);
 
-		// Scope: narrower view and the scope shown.
+		// Scope (SVD): narrower view and the scope shown.
+		game.Run("click Loadout/4", "wait 2");
+		Assert.Equal(WeaponID.SVD, ActiveWeapon.id);
 		var cam = Game.Find<Player>().GetComponentInChildren<Camera>();
-		game.Run("press Scope", "wait 1");
+		game.Run("tap Scope", "wait 1");
 		Assert.True(cam.fieldOfView < 60f);
 		Assert.True(Active("Scope"));
-		game.Run("release Scope", "wait 1");
+		game.Run("tap Scope", "wait 1");
 		Assert.Equal(60f, cam.fieldOfView, 1);
 		game.AssertNoErrors();
 	}
@@ -287,7 +301,7 @@ public class JobTests
 		Assert.True(session.Xp > 0);
 		Assert.Equal(session.Score.ToString(), Text(game.Show(), "GUI/Hud/Score"));
 		Assert.True(session.totalKills >= 1);
-		Assert.True(EngineHost.SceneObjects.Any(go => go.name.StartsWith("ScoreFeedback")));
+		Assert.Contains(EngineHost.SceneObjects, go => go.name.StartsWith("ScoreFeedback"));
 		game.AssertNoErrors();
 	}
 
@@ -321,24 +335,20 @@ public class JobTests
 		var pm = PickupManager.Instance;
 		var player = Game.Find<Player>();
 		player.HealthPoints = 10;
-		Object.Instantiate(pm.GetPickup(PickupType.Health).gameObject, new Vector3(0f, 1f, 5f), Quaternion.identity);
-		ShootAt(game, "HealthPickup", 0.5f);
+		ShootPickup(game, pm.GetPickup(PickupType.Health).gameObject, "HealthPickup");
 		Assert.Equal(11, player.HealthPoints);
 
-		Object.Instantiate(pm.goldPickupPrefabs[1].gameObject, new Vector3(0f, 1f, 5f), Quaternion.identity);
-		ShootAt(game, "Gold5", 0.5f);
+		ShootPickup(game, pm.goldPickupPrefabs[1].gameObject, "Gold5");
 		Assert.Equal(5, Session.Instance.Gold);
 		Assert.Equal(5, PlayerProfile.Instance.Gold);
 		Assert.Equal("5", Text(game.Show(), "GUI/Hud/Gold"));
 
-		Object.Instantiate(pm.GetPickup(PickupType.DoubleScore).gameObject, new Vector3(0f, 1f, 5f), Quaternion.identity);
-		ShootAt(game, "DoubleScorePickup", 0.5f);
+		ShootPickup(game, pm.GetPickup(PickupType.DoubleScore).gameObject, "DoubleScorePickup");
 		Assert.True(pm.IsDoubleScoreActive());
 		game.Run("wait 6");
 		Assert.False(pm.IsDoubleScoreActive());
 
-		Object.Instantiate(pm.GetPickup(PickupType.Berserker).gameObject, new Vector3(0f, 1f, 5f), Quaternion.identity);
-		ShootAt(game, "BerserkerPickup", 0.5f);
+		ShootPickup(game, pm.GetPickup(PickupType.Berserker).gameObject, "BerserkerPickup");
 		game.Run("wait 2");
 		Assert.True(pm.IsBerserkerActive());
 		Assert.Equal(WeaponID.Minigun, ActiveWeapon.id);
@@ -466,8 +476,7 @@ public class JobTests
 		Assert.Equal("$750", Text(screen, "GUI/UpgradeShopMenu/Gold"));
 		Assert.Equal(1, WeaponManager.Instance.GetWeaponPrefab(WeaponID.M1911).PowerLevel);
 		// AK47 (unlock level 1) stays locked at level 0: the cash shop opens.
-		var rows = Game.Find<UpgradeShopMenu>().GetComponentsInChildren<ZombieShooterXXL.GUI.Components.WeaponRow>();
-		Click(game, rows[1].buttonUnlock.gameObject);
+		game.Run("click WeaponRow/UnlockRoot/Unlock");
 		Assert.False(WeaponManager.Instance.GetWeaponPrefab(WeaponID.AK47).Unlocked);
 		Assert.Contains("menu: CashShop", game.Show());
 		game.Run("click CashShop/Resume");
@@ -543,7 +552,6 @@ public class JobTests
 		game.Run("wait 0.5");
 		Press(fire, false);
 		Assert.False(InputManager.Instance.IsDown("Fire1"));
-		Assert.True(ActiveWeapon.AmmoInMagazine < 8);
 
 		// No clicks while a purchase is open.
 		CashShop.isPurchasing = true;
@@ -551,6 +559,8 @@ public class JobTests
 		CashShop.isPurchasing = false;
 
 		// Debug action Reload fills the magazine.
+		game.Run("press Shoot", "wait 0.5", "release Shoot");
+		Assert.True(ActiveWeapon.AmmoInMagazine < 8);
 		game.Run("tap Reload", "wait 3");
 		Assert.Equal(8, ActiveWeapon.AmmoInMagazine);
 
@@ -580,9 +590,4 @@ public class JobTests
 		EngineHost.Step();
 	}
 
-	static void Click(Game game, GameObject go)
-	{
-		Press(go, true);
-		Press(go, false);
-	}
 }

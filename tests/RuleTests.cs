@@ -148,12 +148,15 @@ public class RuleTests
 		pistol.Ammo = 3;
 		Assert.Equal((8, 991), (pistol.AmmoInMagazine, pistol.AmmoStored));
 
+		// the buy prompt: only a decrease to an empty magazine with nothing stored
 		var messages = Hud.Instance.messageDisplay;
 		game.Run("wait 8");
-		Assert.False(messages.IsDisplaying);
+		ak.Ammo = 0;
+		ak.AmmoInMagazine = 0;
 		ak.Ammo = 6;
 		ak.AmmoStored = 5;
 		ak.AmmoInMagazine = 0;
+		game.Run("wait 0.1");
 		Assert.False(messages.IsDisplaying);
 		ak.Ammo = 1;
 		ak.AmmoInMagazine = 0;
@@ -178,7 +181,7 @@ public class RuleTests
 		// 25 plus 20 % a level, rounded up
 		Assert.Equal(new[] { 25, 30, 35, 40, 45, 50 }, damage);
 		ak.PowerLevel = 3;
-		Assert.Equal(5, ak.GetDamage());
+		Assert.Equal(7, ak.GetDamage()); // damage 4: ceil(6.4)
 
 		ak.ReloadLevel = 5;
 		Assert.Equal(1f, ak.GetReloadTime(), 4);

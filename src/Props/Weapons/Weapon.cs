@@ -367,7 +367,7 @@ namespace ZombieShooterXXL.Props.Weapons
 		{
 			// Each power level adds 20% and the result rounds up, e.g. damage 2 at level 3 gives
 			// ceil(3.2) = 4.
-			return Mathf.CeilToInt(damage * (1 + (powerLevel * 0.2f)));
+			return Mathf.CeilToInt(damage * (5 + powerLevel) / 5f);
 		}
 		public float GetReloadTime()
 		{
