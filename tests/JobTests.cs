@@ -19,7 +19,7 @@ using ZombieShooterXXL;
 public class JobTests
 {
 	/// <summary>The text shown at a GUI path ("GUI/Hud/Score"), null when not shown.</summary>
-	static string Text(string screen, string path)
+	internal static string Text(string screen, string path)
 	{
 		foreach (var line in screen.Split('\n'))
 		{
@@ -43,7 +43,7 @@ public class JobTests
 	static Weapon ActiveWeapon { get { return Game.Find<Turret>().ActiveWeapon; } }
 
 	/// <summary>Graveyard with the waves stopped: only what the test spawns walks.</summary>
-	static Game QuietGraveyard()
+	internal static Game QuietGraveyard()
 	{
 		var game = new Game();
 		game.ToGraveyard();
@@ -51,7 +51,7 @@ public class JobTests
 		return game;
 	}
 
-	static Character Spawn(CharacterType type)
+	internal static Character Spawn(CharacterType type)
 	{
 		return AIManager.Instance.GetFactory(type).Spawn();
 	}
@@ -66,7 +66,7 @@ public class JobTests
 	}
 
 	/// <summary>Aims at the nearest NAME and holds Shoot for the given seconds.</summary>
-	static void ShootAt(Game game, string name, float seconds)
+	internal static void ShootAt(Game game, string name, float seconds)
 	{
 		game.Run("aim " + name, "press Shoot", "wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture), "release Shoot");
 	}

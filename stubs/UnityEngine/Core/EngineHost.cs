@@ -205,6 +205,16 @@ namespace UnityEngine
 			pendingLevel = name;
 		}
 
+		static void ClearScene()
+		{
+			objects.Clear();
+			components.Clear();
+			behaviours.Clear();
+			startQueue.Clear();
+			pendingDestroys.Clear();
+			Coroutines.running.Clear();
+		}
+
 		static void LoadPendingLevel()
 		{
 			string name = pendingLevel;
@@ -212,12 +222,7 @@ namespace UnityEngine
 			foreach( var go in objects.ToArray() ) {
 				if( !go.destroyed && go.transform.parentTransform == null ) DestroyTree(go);
 			}
-			objects.Clear();
-			components.Clear();
-			behaviours.Clear();
-			startQueue.Clear();
-			pendingDestroys.Clear();
-			Coroutines.running.Clear();
+			ClearScene();
 			Application.loadedLevelName = name;
 			building = true;
 			try {
@@ -331,12 +336,7 @@ namespace UnityEngine
 				go.destroyed = true;
 				foreach( var c in go.components ) c.destroyed = true;
 			}
-			objects.Clear();
-			components.Clear();
-			behaviours.Clear();
-			startQueue.Clear();
-			pendingDestroys.Clear();
-			Coroutines.running.Clear();
+			ClearScene();
 			levels.Clear();
 			pendingLevel = null;
 			building = false;
