@@ -6,9 +6,7 @@ namespace Rewired
 {
 	public class Player
 	{
-		public readonly int id;
-
-		internal Player(int id) { this.id = id; }
+		internal Player() { }
 
 		/// <summary>Held: the button is down or the axis is positive.</summary>
 		public bool GetButton(string actionName)

@@ -104,16 +104,6 @@ namespace UnityEngine
 			return s;
 		}
 
-		public void Stop()
-		{
-			queued.Clear();
-			if( current != null ) {
-				current.playing = false;
-				current.time = 0f;
-				current = null;
-			}
-		}
-
 		private AnimationState Find( string animation )
 		{
 			var s = this[animation];

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float pitch = 1f;
-		public float volume = 1f;
 
 		[System.NonSerialized] private bool playing;
 		[System.NonSerialized] private float time;

@@ -14,8 +14,6 @@ namespace UnityEngine
 
 	public class Collision
 	{
-		public Collider collider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 		public ContactPoint[] contacts { get; internal set; }
 	}
 
@@ -125,8 +123,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 
-		public Bounds bounds { get { return GetBox().Aabb(); } }
-
 		internal abstract Box GetBox();
 
 		// The Rigidbody on this object or its nearest ancestor.
@@ -195,11 +191,6 @@ namespace UnityEngine
 		public static bool Raycast( Ray ray, out RaycastHit hitInfo )
 		{
 			return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity);
-		}
-
-		public static bool Raycast( Ray ray, out RaycastHit hitInfo, float maxDistance )
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
 		}
 
 		// Nearest hit.
@@ -324,8 +315,8 @@ namespace UnityEngine
 					if( contacts.ContainsKey(pair) ) continue;
 					var cp = contactAt[i];
 					var toOther = new ContactPoint { point = cp.point, normal = -cp.normal };
-					Send(own[i], "OnCollisionEnter", new Collision { collider = hits[i], contacts = new[] { cp } });
-					Send(hits[i], "OnCollisionEnter", new Collision { collider = own[i], contacts = new[] { toOther } });
+					Send(own[i], "OnCollisionEnter", new Collision { contacts = new[] { cp } });
+					Send(hits[i], "OnCollisionEnter", new Collision { contacts = new[] { toOther } });
 				}
 			}
 			foreach( var kv in contacts ) {

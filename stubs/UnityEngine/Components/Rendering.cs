@@ -4,13 +4,11 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D( int width, int height ) { this.width = width; this.height = height; }
+		public Texture2D( int width, int height ) { }
 	}
 
 	public class Material : Object
@@ -45,23 +43,15 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		[SerializeField] private Material sharedMaterial;
 		[System.NonSerialized] private Material instance;
 
-		// Each renderer gets its own copy on first use, so changing it leaves the others alone.
+		// Each renderer gets its own material on first use.
 		public Material material
 		{
 			get {
-				if( instance == null ) {
-					instance = new Material();
-					if( sharedMaterial != null ) {
-						instance.color = sharedMaterial.color;
-						instance.mainTexture = sharedMaterial.mainTexture;
-					}
-				}
+				if( instance == null ) instance = new Material();
 				return instance;
 			}
-			set { sharedMaterial = value; instance = value; }
 		}
 
 		// Local bounds of what is drawn, placed by the transform into world space.

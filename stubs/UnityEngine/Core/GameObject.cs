@@ -34,8 +34,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return transformComponent; } }
 
-		public GameObject gameObject { get { return this; } }
-
 		public bool activeSelf { get { return activeFlag; } }
 
 		public bool activeInHierarchy
@@ -56,17 +54,14 @@ namespace UnityEngine
 			EngineHost.Refresh(this, true);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)
 		{
 			foreach( RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true) ) {
-				foreach( var needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 } ) {
-					if( needed == null || GetComponent(needed) != null ) continue;
-					AddComponent(needed == typeof(Collider) ? typeof(BoxCollider) : needed);
-				}
+				Type needed = req.m_Type0;
+				if( needed == null || GetComponent(needed) != null ) continue;
+				AddComponent(needed == typeof(Collider) ? typeof(BoxCollider) : needed);
 			}
 			var component = (Component)Activator.CreateInstance(type, true);
 			component.owner = this;
@@ -124,12 +119,6 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			var all = GetComponentsInChildren(type, false);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
@@ -138,8 +127,6 @@ namespace UnityEngine
 			CollectInChildren(result, includeInactive);
 			return result.ToArray();
 		}
-
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
@@ -166,15 +153,6 @@ namespace UnityEngine
 				if( go.tag == tag && go.activeInHierarchy ) return go;
 			}
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var result = new List<GameObject>();
-			foreach( var go in EngineHost.SceneObjects ) {
-				if( go.tag == tag && go.activeInHierarchy ) result.Add(go);
-			}
-			return result.ToArray();
 		}
 
 		public Animation animation { get { return GetComponent<Animation>(); } }

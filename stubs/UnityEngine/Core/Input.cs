@@ -7,11 +7,9 @@ namespace UnityEngine
 	{
 		static readonly HashSet<string> buttons = new HashSet<string>();
 		static readonly HashSet<string> buttonsDown = new HashSet<string>();
-		static readonly HashSet<string> buttonsUp = new HashSet<string>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		static readonly bool[] mouse = new bool[3];
 		static readonly bool[] mouseDown = new bool[3];
 		static readonly bool[] mouseUp = new bool[3];
@@ -20,14 +18,10 @@ namespace UnityEngine
 
 		public static bool multiTouchEnabled { get; set; }
 
-		public static int touchCount { get { return 0; } }
-
-		public static Touch[] touches { get { return new Touch[0]; } }
-
 		// Host setters: a change shows as Down/Up during the next frame stepped.
-		public static void SetButton(string name, bool held) { Set(buttons, buttonsDown, buttonsUp, name, held); }
+		public static void SetButton(string name, bool held) { Set(buttons, buttonsDown, name, held); }
 
-		public static void SetKey(KeyCode key, bool held) { Set(keys, keysDown, keysUp, key, held); }
+		public static void SetKey(KeyCode key, bool held) { Set(keys, keysDown, key, held); }
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
@@ -40,16 +34,15 @@ namespace UnityEngine
 			if( held ) mouseDown[button] = true; else mouseUp[button] = true;
 		}
 
-		static void Set<T>(HashSet<T> held, HashSet<T> down, HashSet<T> up, T id, bool value)
+		static void Set<T>(HashSet<T> held, HashSet<T> down, T id, bool value)
 		{
 			if( held.Contains(id) == value ) return;
 			if( value ) { held.Add(id); down.Add(id); }
-			else { held.Remove(id); up.Add(id); }
+			else held.Remove(id);
 		}
 
 		public static bool GetButton(string name) { return buttons.Contains(name); }
 		public static bool GetButtonDown(string name) { return buttonsDown.Contains(name); }
-		public static bool GetButtonUp(string name) { return buttonsUp.Contains(name); }
 
 		public static float GetAxis(string name)
 		{
@@ -59,7 +52,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
 		public static bool GetMouseButton(int button) { return mouse[button]; }
 		public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
@@ -68,9 +60,7 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			buttonsDown.Clear();
-			buttonsUp.Clear();
 			keysDown.Clear();
-			keysUp.Clear();
 			for( int i = 0; i < 3; i++ ) { mouseDown[i] = false; mouseUp[i] = false; }
 		}
 
@@ -90,9 +80,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public TouchPhase phase { get; set; }
+		public int fingerId { get; }
+		public Vector2 position { get; }
+		public TouchPhase phase { get; }
 	}
 
 	public static class Screen

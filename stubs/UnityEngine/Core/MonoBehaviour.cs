@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName) { return StartByName(methodName, null, false); }
 
-		public Coroutine StartCoroutine(string methodName, object value) { return StartByName(methodName, value, true); }
-
 		Coroutine StartByName(string methodName, object value, bool hasValue)
 		{
 			var routine = Messages.Send(this, methodName, value, hasValue) as IEnumerator;
@@ -29,18 +27,14 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal string methodName;

@@ -28,8 +28,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public int GetInstanceID() { return instanceId; }
-
 		internal static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -77,11 +75,6 @@ namespace UnityEngine
 		{
 			foreach( var o in EngineHost.FindLive(type) ) return o;
 			return null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(EngineHost.FindLive(type)).ToArray();
 		}
 
 		public static T FindObjectOfType<T>() where T : Object

@@ -48,12 +48,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static bool HasKey(string key)
-		{
-			EnsureLoaded();
-			return ints.ContainsKey(key);
-		}
-
 		public static void DeleteAll()
 		{
 			EnsureLoaded();

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-
 		public void Invoke()
 		{
 			foreach( var call in listeners.ToArray() ) call();

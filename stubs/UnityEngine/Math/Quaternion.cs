@@ -15,32 +15,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch( index ) {
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index");
-				}
-			}
-			set
-			{
-				switch( index ) {
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index");
-				}
-			}
-		}
-
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-
 		/// <summary>Degrees, each in 0..360.</summary>
 		public Vector3 eulerAngles
 		{
@@ -107,16 +81,6 @@ namespace UnityEngine
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
 		}
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalized(this);
-			if( q.w < 0f ) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = (float)(2.0 * Math.Acos(Math.Min(1.0, q.w)) * 180.0 / Math.PI);
-			axis = new Vector3(q.x, q.y, q.z);
-			if( axis.sqrMagnitude < 1e-12f ) axis = Vector3.right;
-			else axis = axis.normalized;
-		}
-
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		/// <summary>Rotation whose forward (z) is along forward and whose up is as near upwards as it can be.</summary>
@@ -130,10 +94,6 @@ namespace UnityEngine
 			Vector3 u = Vector3.Cross(f, r);
 			return FromBasis(r, u, f);
 		}
-
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-
-		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
 		// Quaternion of the rotation matrix whose columns are r, u, f.
 		static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
@@ -177,8 +137,6 @@ namespace UnityEngine
 			Vector3 c = Vector3.Cross(a, b);
 			return Normalized(new Quaternion(c.x, c.y, c.z, 1f + dot));
 		}
-
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
 
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
@@ -230,13 +188,6 @@ namespace UnityEngine
 			return Normalized(new Quaternion(
 				a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t,
 				a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if( angle == 0f ) return to;
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
 		}
 
 		static Quaternion Normalized(Quaternion q)
