@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using ZombieShooterXXL.Effects;
 using ZombieShooterXXL.GUI;
 using ZombieShooterXXL.GUI.Components;
 using ZombieShooterXXL.GUI.Components.HUD;
@@ -70,6 +71,7 @@ public static class GraveyardGui
 
 		hud.scope = Kit.Add<GuiComponent>("Scope", h, new Vector3(0f, 0f, 1f));
 		Kit.Image("Sight", hud.scope.transform, Vector3.zero, 1000, 1000);
+		Kit.Label("Label", hud.scope.transform, Vector3.zero, "scope");
 		hud.scope.gameObject.SetActive(false);
 
 		hud.buttonFire = Kit.Button("Fire", h, new Vector3(7f, -2.5f, 0f), 160, 160);
@@ -95,7 +97,7 @@ public static class GraveyardGui
 		var b = hud.berserkerOverlay.transform;
 		Faded("Glow", Kit.Go("Left", b, new Vector3(-8f, 0f, 0f)).transform, Vector3.zero, 100, 1000);
 		Faded("Glow", Kit.Go("Right", b, new Vector3(8f, 0f, 0f)).transform, Vector3.zero, 100, 1000);
-		Faded("Overlay", b, Vector3.zero, 1780, 1000);
+		Kit.Label("Label", Faded("Overlay", b, Vector3.zero, 1780, 1000).transform, Vector3.zero, "berserker");
 		hud.berserkerOverlay.gameObject.SetActive(false);
 
 		hud.pickupEffectBar = Kit.Add<PickupEffectBar>("PickupEffects", h, new Vector3(-8f, 3.6f, 0f));
@@ -104,17 +106,25 @@ public static class GraveyardGui
 		hud.pickupEffectBar.spriteDoubleXp = Kit.Sprite(64, 64);
 		hud.pickupEffectBar.spriteDoubleScore = Kit.Sprite(64, 64);
 
-		hud.damageIndicatorLeft = DamageIndicator("DamageLeft", h, -8f);
-		hud.damageIndicatorRight = DamageIndicator("DamageRight", h, 8f);
+		hud.damageIndicatorLeft = DamageIndicator("DamageLeft", h, -8f, "hit from the left");
+		hud.damageIndicatorRight = DamageIndicator("DamageRight", h, 8f, "hit from the right");
 
-		var scratch = Faded("Scratch", null, Vector3.zero, 300, 300);
-		scratch.fadeOutAction = Fader.FadeOutAction.Deactivate;
+		// A scratch pops up, stays a second, shrinks away and is destroyed (set after Awake: clones only).
+		var scratch = Kit.Image("Scratch", null, Vector3.zero, 300, 300).gameObject.AddComponent<SpawnEffect>();
+		Kit.Label("Label", scratch.transform, Vector3.zero, "scratch");
+		scratch.startScale = Vector3.zero;
+		scratch.targetScale = Vector3.one;
+		scratch.charge = Vector3.one * 0.25f;
+		scratch.decline = Vector3.one * 0.05f;
+		scratch.stayTime = 1f;
+		scratch.playOnAwake = scratch.autoDestroy = true;
 		hud.scratch = Kit.Prefab(scratch.gameObject);
 	}
 
-	static GameObject DamageIndicator(string name, Transform hud, float x)
+	static GameObject DamageIndicator(string name, Transform hud, float x, string label)
 	{
 		var fader = Faded(name, hud, new Vector3(x, 0f, 0f), 64, 256);
+		Kit.Label("Label", fader.transform, Vector3.zero, label);
 		fader.fadeOutAction = Fader.FadeOutAction.Deactivate;
 		fader.gameObject.SetActive(false);
 		return fader.gameObject;
@@ -198,6 +208,9 @@ public static class GraveyardGui
 		var menu = Kit.Menu<UpgradeShopMenu>("UpgradeShopMenu", gui);
 		var m = menu.transform;
 		menu.weaponScrollView = Kit.Scroll("Weapons", m, new Vector3(1.5f, -0.5f, 0f), new Vector2(12f, 8f), 100f);
+		// A view 6 units high: the five rows (about 8 units) scroll.
+		menu.weaponScrollView.cameraSize = 3f;
+		menu.weaponScrollView.scrollViewController.camera.orthographicSize = 3f;
 		menu.weaponRowPrefab = WeaponRowPrefab();
 		menu.verticalSpacing = 0.2f;
 		menu.buttonPlay = Kit.Button("Play", m, new Vector3(-7f, -4f, 0f));
@@ -212,6 +225,8 @@ public static class GraveyardGui
 	{
 		var row = Kit.Add<WeaponRow>("WeaponRow", null, Vector3.zero);
 		var r = row.transform;
+		// Centred on the pivot, so the bounds are too and the rows stack straight down.
+		Kit.Image("Background", r, new Vector3(0f, -0.7f, 0.1f), 1100, 140);
 		row.spriteWeapon = Kit.Image("Weapon", r, new Vector3(-4.2f, -0.6f, 0f), 160, 64);
 		row.spriteWeaponLabel = Kit.Image("WeaponLabel", r, new Vector3(-4.2f, -1.2f, 0f), 160, 32);
 		row.textAmmo = Kit.Text("Ammo", r, new Vector3(-2.2f, -0.5f, 0f));
