@@ -10,7 +10,6 @@ using ZombieShooterXXL.GUI.Effects;
 using ZombieShooterXXL.GUI.Menus;
 using ZombieShooterXXL.GUI.Menus.CashShop;
 using ZombieShooterXXL.GUI.Menus.CashShop.Components;
-using ZombieShooterXXL.Management;
 
 /// <summary>
 /// The Graveyard's GUI: root with camera, GuiManager and MenuManager; the HUD; the pause, game
@@ -18,7 +17,7 @@ using ZombieShooterXXL.Management;
 /// </summary>
 public static class GraveyardGui
 {
-	/// <summary>The store's products of the cash shop: id, price text, levels, gold, remove ads.</summary>
+	/// <summary>The store's products of the cash shop: id, price, levels, gold, remove ads.</summary>
 	static readonly (string id, float price, int levels, int dollars, bool removeAds)[] Products =
 	{
 		("levels_5", 0.99f, 5, 0, false),
@@ -27,21 +26,15 @@ public static class GraveyardGui
 		("remove_ads", 1.99f, 0, 0, true),
 	};
 
-	/// <summary>Builds the GUI; call it after the managers, world and player. Returns the GUI root.</summary>
-	public static Transform Build()
+	/// <summary>Builds the GUI; call it after the managers, world and player.</summary>
+	public static void Build()
 	{
-		var gui = Kit.GuiRoot("GUI", Kit.GuiPosition).transform;
-		var menuManager = gui.gameObject.AddComponent<MenuManager>();
-		menuManager.menuRoot = gui;
-		menuManager.background = Kit.Image("Background", gui, new Vector3(0f, 0f, 20f), 1780, 1000).gameObject;
-		menuManager.background.SetActive(false);
-
+		var gui = Kit.GuiRoot().transform;
 		BuildHud(gui);
 		var cashShop = BuildCashShop(gui);
 		var upgradeShop = BuildUpgradeShop(gui);
 		BuildPauseMenu(gui, cashShop);
 		BuildGameOverMenu(gui, upgradeShop);
-		return gui;
 	}
 
 	/// <summary>An image with a Fader.</summary>
@@ -118,7 +111,7 @@ public static class GraveyardGui
 		scratch.decline = Vector3.one * 0.05f;
 		scratch.stayTime = 1f;
 		scratch.playOnAwake = scratch.autoDestroy = true;
-		hud.scratch = Kit.Prefab(scratch.gameObject);
+		hud.scratch = EngineHost.MakePrefab(scratch.gameObject);
 	}
 
 	static GameObject DamageIndicator(string name, Transform hud, float x, string label)
@@ -139,16 +132,7 @@ public static class GraveyardGui
 		Kit.Image("Sprite", s, new Vector3(0f, 0.1f, -0.01f), 112, 48);
 		Kit.Image("Label", s, new Vector3(0f, -0.25f, -0.01f), 112, 24);
 		Kit.Text("Ammo", s, new Vector3(0.5f, -0.35f, -0.01f));
-		return Kit.Prefab(slot.gameObject);
-	}
-
-	/// <summary>A button with the sound icons On and Off.</summary>
-	static Button SoundButton(Transform parent, Vector3 local)
-	{
-		var button = Kit.Button("Sound", parent, local);
-		Kit.Label("On", button.transform, Vector3.zero, "sound on");
-		Kit.Label("Off", button.transform, Vector3.zero, "sound off");
-		return button;
+		return EngineHost.MakePrefab(slot.gameObject);
 	}
 
 	static void BuildPauseMenu(Transform gui, CashShop cashShop)
@@ -161,7 +145,7 @@ public static class GraveyardGui
 		menu.buttonShop = Kit.Button("Shop", m, new Vector3(0f, -0.5f, 0f), 256, 80);
 		menu.buttonShop.menuEnable = cashShop;
 		menu.buttonHome = Kit.Button("Home", m, new Vector3(0f, -1.5f, 0f), 256, 80);
-		menu.buttonSound = SoundButton(m, new Vector3(-2f, -3f, 0f));
+		menu.buttonSound = Kit.SoundButton(m, new Vector3(-2f, -3f, 0f));
 		menu.buttonLeaderboard = Kit.Button("Leaderboard", m, new Vector3(2f, -3f, 0f));
 		menu.textLevel = Kit.Text("Level", m, new Vector3(-6f, 4f, 0f));
 		menu.textGold = Kit.Text("Gold", m, new Vector3(6f, 4f, 0f));
@@ -241,7 +225,7 @@ public static class GraveyardGui
 		row.unlockRoot = Kit.Go("UnlockRoot", r, new Vector3(0f, -0.8f, -0.1f));
 		row.buttonUnlock = Kit.Button("Unlock", row.unlockRoot.transform, new Vector3(4.8f, 0f, 0f), 96, 64);
 		row.textUnlockLevel = Kit.Text("UnlockLevel", row.unlockRoot.transform, new Vector3(4.8f, 0.5f, 0f));
-		Kit.Prefab(row.gameObject);
+		EngineHost.MakePrefab(row.gameObject);
 		return row;
 	}
 
@@ -292,7 +276,7 @@ public static class GraveyardGui
 		row.removeAdsSprite.gameObject.SetActive(removeAds);
 		row.textPrice = Kit.Label("Price", r, new Vector3(1.5f, -0.7f, 0f));
 		row.buttonBuy = Kit.Button("Buy", r, new Vector3(3.8f, -0.7f, 0f), 160, 80);
-		Kit.Prefab(row.gameObject);
+		EngineHost.MakePrefab(row.gameObject);
 		return row;
 	}
 }

@@ -102,7 +102,7 @@ public static class GraveyardPrefabs
 	{
 		var go = new GameObject(id.ToString());
 		var weapon = go.AddComponent<T>();
-		Get<AudioSource>(go);
+		go.AddComponent<AudioSource>();
 		weapon.id = id;
 		weapon.muzzleFlashPrefab = flash;
 		weapon.bulletEjectPrefab = eject;
@@ -269,7 +269,7 @@ public static class GraveyardPrefabs
 	{
 		var go = Kit.Go(name, null, local, typeof(MeshFilter), typeof(MeshRenderer));
 		var item = go.AddComponent<EquipmentItem>();
-		Get<BoxCollider>(go).size = size;
+		go.GetComponent<BoxCollider>().size = size;
 		item.health = 6;
 		item.material = PhysicalMaterial.Metal;
 		item.despawnOnDeath = false;
@@ -393,12 +393,11 @@ public static class GraveyardPrefabs
 		var character = go.AddComponent<T>();
 		character.health = health;
 		character.material = material;
-		character.despawnOnDeath = false;
-		Get<PathFollower>(go);
-		var body = Get<Rigidbody>(go);
+		go.AddComponent<PathFollower>();
+		var body = go.AddComponent<Rigidbody>();
 		body.isKinematic = true;
 		body.useGravity = false;
-		var box = Get<BoxCollider>(go);
+		var box = go.AddComponent<BoxCollider>();
 		box.center = new Vector3(0f, 0.7f, 0f);
 		box.size = new Vector3(0.6f, 1.5f, 0.6f);
 
@@ -407,7 +406,7 @@ public static class GraveyardPrefabs
 		head.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
 		head.AddComponent<ColliderCallback>().parent = character;
 
-		var animation = Get<Animation>(go);
+		var animation = go.AddComponent<Animation>();
 		foreach (var c in CharacterClips)
 		{
 			var clip = new AnimationClip { name = c.name, length = c.length, wrapMode = c.loop ? WrapMode.Loop : WrapMode.Once };
@@ -416,18 +415,9 @@ public static class GraveyardPrefabs
 			animation.AddClip(clip, c.name);
 		}
 
-		Get<AudioSource>(go);
+		go.AddComponent<AudioSource>();
 		character.attackSounds = new List<AudioClip> { Kit.Clip(name + "Attack1", 0.5f), Kit.Clip(name + "Attack2", 0.5f) };
 		character.walkSounds = new List<AudioClip> { Kit.Clip(name + "Groan1", 1f), Kit.Clip(name + "Groan2", 1.5f) };
 		return character;
-	}
-
-	/// <summary>The component T of go, added if missing (a [RequireComponent] may have added it).</summary>
-	static T Get<T>(GameObject go) where T : Component
-	{
-		var c = go.GetComponent<T>();
-		if (c == null)
-			c = go.AddComponent<T>();
-		return c;
 	}
 }

@@ -1,7 +1,3 @@
-// The "Graveyard" level's world (host-world). Public entry points for host-gui:
-//   GraveyardScene.Build()    — the level builder to register as "Graveyard" (it calls GraveyardGui.Build() last)
-//   GraveyardPrefabs.Zombie() — a zombie character prefab (EngineHost.MakePrefab'd), for the main menu's walkers
-//   GraveyardPrefabs.Weapons() — the six weapon prefabs in the game's order
 using System.Collections.Generic;
 using UnityEngine;
 using ZombieShooterXXL;
@@ -19,7 +15,6 @@ using ZombieShooterXXL.Props;
 using ZombieShooterXXL.Props.Barrel;
 using ZombieShooterXXL.Props.Pickups;
 using ZombieShooterXXL.Props.Turrets;
-using ZombieShooterXXL.Props.Weapons;
 using ZombieShooterXXL.Tools;
 using ZombieShooterXXL.Tools.Audio;
 using ZombieShooterXXL.Tools.Pooling;
@@ -102,10 +97,7 @@ public static class GraveyardScene
 		managers.AddComponent<RewiredPlayer>();
 		managers.AddComponent<InputManager>();
 		managers.AddComponent<Session>();
-		var weaponManager = managers.AddComponent<WeaponManager>();
-		weaponManager.weaponPrefabs = GraveyardPrefabs.Weapons();
-		weaponManager.weaponOrder = new List<WeaponID> { WeaponID.M1911, WeaponID.AK47, WeaponID.Shotgun, WeaponID.M79, WeaponID.SVD, WeaponID.Minigun };
-		weaponManager.startingWeapon = WeaponID.M1911;
+		MainMenuScene.WeaponManagerOn(managers);
 		MainMenuScene.AudioManagerOn(managers);
 
 		Kit.Add<GameObjectPooler>("Pooler", null, Vector3.zero);
@@ -264,7 +256,7 @@ public static class GraveyardScene
 		// The fireball's target: a trigger box from the spot the enemies reach back past the eye
 		// (rays from the eye start inside it, so shots pass).
 		var hitboxes = Kit.Go("PlayerHitboxes", player.transform, Vector3.zero);
-		var body = Kit.Go("Body", hitboxes.transform, new Vector3(0f, 0.8f, -0.8f), typeof(BoxCollider)).GetComponent<BoxCollider>();
+		var body = Kit.Add<BoxCollider>("Body", hitboxes.transform, new Vector3(0f, 0.8f, -0.8f));
 		body.isTrigger = true;
 		body.size = new Vector3(1.2f, 2f, 2f);
 	}

@@ -5,12 +5,7 @@ using ZombieShooterXXL.GUI;
 using ZombieShooterXXL.GUI.Components;
 using ZombieShooterXXL.GUI.Font;
 using ZombieShooterXXL.GUI.Menus;
-
-// host-gui's entry points: Kit (below), GraveyardGui.Build() (the Graveyard's GUI root with HUD and
-// menus; call it after the managers, world and player exist; returns the GUI root's Transform).
-// host-gui expects from host-world: GraveyardPrefabs.Zombie() (GameObject prefab) and
-// GraveyardPrefabs.Weapons() (List<Weapon>: the six weapon prefabs, M1911, AK47, Shotgun, M79, SVD,
-// Minigun) for the main menu's WeaponManager and ZombieFactory.
+using ZombieShooterXXL.Management;
 
 /// <summary>
 /// Small builders for the shapes the scenes repeat. Art is blank: sprites on empty textures,
@@ -19,7 +14,7 @@ using ZombieShooterXXL.GUI.Menus;
 public static class Kit
 {
 	/// <summary>Where a scene's GUI root sits: far below the world, so world rays never reach it.</summary>
-	public static readonly Vector3 GuiPosition = new Vector3(0f, -1000f, 0f);
+	static readonly Vector3 GuiPosition = new Vector3(0f, -1000f, 0f);
 
 	/// <summary>Glyphs of the blank sprite font.</summary>
 	const string Glyphs = "0123456789$/&+-%x:.";
@@ -42,12 +37,6 @@ public static class Kit
 	public static T Add<T>(string name, Transform parent, Vector3 local) where T : Component
 	{
 		return Go(name, parent, local).AddComponent<T>();
-	}
-
-	/// <summary>Takes go out of the scene as a prefab (see EngineHost.MakePrefab).</summary>
-	public static GameObject Prefab(GameObject go)
-	{
-		return EngineHost.MakePrefab(go);
 	}
 
 	/// <summary>A blank sprite of w×h pixels, pivot in the middle.</summary>
@@ -73,12 +62,17 @@ public static class Kit
 	/// <summary>The game's GUI Button: blank w×h sprite, BoxCollider sized to it.</summary>
 	public static Button Button(string name, Transform parent, Vector3 local, int w = 128, int h = 64)
 	{
-		var sr = Image(name, parent, local, w, h);
-		var button = sr.gameObject.AddComponent<Button>();
-		var box = sr.gameObject.GetComponent<BoxCollider>();
-		if (box == null)
-			box = sr.gameObject.AddComponent<BoxCollider>();
-		box.size = new Vector3(w / 100f, h / 100f, 0.2f);
+		var button = Image(name, parent, local, w, h).gameObject.AddComponent<Button>();
+		button.GetComponent<BoxCollider>().size = new Vector3(w / 100f, h / 100f, 0.2f);
+		return button;
+	}
+
+	/// <summary>A button with the sound icons On and Off.</summary>
+	public static Button SoundButton(Transform parent, Vector3 local)
+	{
+		var button = Button("Sound", parent, local);
+		Label("On", button.transform, Vector3.zero, "sound on");
+		Label("Off", button.transform, Vector3.zero, "sound off");
 		return button;
 	}
 
@@ -91,12 +85,10 @@ public static class Kit
 		return st;
 	}
 
-	/// <summary>A TextMesh with its MeshRenderer.</summary>
+	/// <summary>A TextMesh (its MeshRenderer comes with it).</summary>
 	public static TextMesh Label(string name, Transform parent, Vector3 local, string text = "")
 	{
 		var tm = Add<TextMesh>(name, parent, local);
-		if (tm.GetComponent<MeshRenderer>() == null)
-			tm.gameObject.AddComponent<MeshRenderer>();
 		tm.text = text;
 		return tm;
 	}
@@ -119,18 +111,22 @@ public static class Kit
 	}
 
 	/// <summary>
-	/// A GUI root at position: orthographic Camera (size 5) with GuiManager. Menus and HUD go
-	/// under it.
+	/// The scene's GUI root "GUI": orthographic Camera (size 5) with GuiManager and a MenuManager
+	/// over it, with a hidden background. Menus and HUD go under it.
 	/// </summary>
-	public static Camera GuiRoot(string name, Vector3 position)
+	public static MenuManager GuiRoot()
 	{
-		var go = Go(name, null, position, typeof(GuiManager));
+		var go = Go("GUI", null, GuiPosition, typeof(GuiManager));
 		var cam = go.GetComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 5f;
 		cam.nearClipPlane = 0.3f;
 		cam.farClipPlane = 50f;
-		return cam;
+		var menuManager = go.AddComponent<MenuManager>();
+		menuManager.menuRoot = go.transform;
+		menuManager.background = Image("Background", go.transform, new Vector3(0f, 0f, 20f), 1780, 1000).gameObject;
+		menuManager.background.SetActive(false);
+		return menuManager;
 	}
 
 	/// <summary>
@@ -165,7 +161,7 @@ public static class Kit
 			font.characters.Add(c.ToString());
 			font.characterSprites.Add(Sprite(24, 32));
 		}
-		Prefab(font.gameObject);
+		EngineHost.MakePrefab(font.gameObject);
 		return font;
 	}
 }

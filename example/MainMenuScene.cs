@@ -32,10 +32,7 @@ public static class MainMenuScene
 		AudioManagerOn(managers);
 		// WeaponManager registers its weapons with the session's statistics.
 		managers.AddComponent<Session>();
-		var weaponManager = managers.AddComponent<WeaponManager>();
-		weaponManager.weaponPrefabs = GraveyardPrefabs.Weapons();
-		weaponManager.weaponOrder = new List<WeaponID> { WeaponID.M1911, WeaponID.AK47, WeaponID.Shotgun, WeaponID.M79, WeaponID.SVD, WeaponID.Minigun };
-		weaponManager.startingWeapon = WeaponID.M1911;
+		WeaponManagerOn(managers);
 		var ad = managers.AddComponent<SfAd>();
 		var adManager = managers.AddComponent<AdManager>();
 		adManager._ad = ad;
@@ -63,11 +60,8 @@ public static class MainMenuScene
 		zombies.Prefabs = new List<GameObject> { GraveyardPrefabs.Zombie() };
 
 		// GUI
-		var gui = Kit.GuiRoot("GUI", Kit.GuiPosition).transform;
-		var menuManager = gui.gameObject.AddComponent<MenuManager>();
-		menuManager.menuRoot = gui;
-		menuManager.background = Kit.Image("Background", gui, new Vector3(0f, 0f, 20f), 1780, 1000).gameObject;
-		menuManager.background.SetActive(false);
+		var menuManager = Kit.GuiRoot();
+		var gui = menuManager.transform;
 
 		var levelSelect = LevelSelect(gui);
 		var mainMenu = Kit.Menu<MainMenu>("MainMenu", gui);
@@ -77,9 +71,7 @@ public static class MainMenuScene
 		var buttons = Kit.Go("Buttons", m, Vector3.zero, typeof(MenuScroll)).transform;
 		mainMenu.buttonStart = Kit.Button("Start", buttons, new Vector3(0f, 1.5f, 0f), 256, 96);
 		mainMenu.buttonStart.menuEnable = levelSelect;
-		mainMenu.buttonToggleSound = Kit.Button("Sound", buttons, new Vector3(0f, 0f, 0f));
-		Kit.Label("On", mainMenu.buttonToggleSound.transform, Vector3.zero, "sound on");
-		Kit.Label("Off", mainMenu.buttonToggleSound.transform, Vector3.zero, "sound off");
+		mainMenu.buttonToggleSound = Kit.SoundButton(buttons, Vector3.zero);
 		mainMenu.buttonScore = Kit.Button("Score", buttons, new Vector3(-2f, -1.5f, 0f));
 		mainMenu.buttonLeaderboard = Kit.Button("Leaderboard", buttons, new Vector3(2f, -1.5f, 0f));
 		mainMenu.textLevel = Kit.Text("Level", m, new Vector3(-6f, 4f, 0f));
@@ -131,7 +123,7 @@ public static class MainMenuScene
 	}
 
 	/// <summary>An AudioManager (with its AudioSource) and blank clips on go.</summary>
-	public static AudioManager AudioManagerOn(GameObject go)
+	public static void AudioManagerOn(GameObject go)
 	{
 		var audio = go.AddComponent<AudioManager>();
 		audio.soundButton = Kit.Clip("button", 0.2f);
@@ -139,12 +131,20 @@ public static class MainMenuScene
 		audio.soundUpgradeWeapon = Kit.Clip("upgradeWeapon", 0.5f);
 		audio.musicVictory = Kit.Clip("victory", 3f);
 		audio.musicDefeat = Kit.Clip("defeat", 3f);
-		return audio;
+	}
+
+	/// <summary>A WeaponManager on go with the six weapon prefabs, starting with the M1911.</summary>
+	public static void WeaponManagerOn(GameObject go)
+	{
+		var weaponManager = go.AddComponent<WeaponManager>();
+		weaponManager.weaponPrefabs = GraveyardPrefabs.Weapons();
+		weaponManager.weaponOrder = new List<WeaponID> { WeaponID.M1911, WeaponID.AK47, WeaponID.Shotgun, WeaponID.M79, WeaponID.SVD, WeaponID.Minigun };
+		weaponManager.startingWeapon = WeaponID.M1911;
 	}
 
 	/// <summary>The shadow blob put under each spawned character (a prefab).</summary>
 	public static GameObject ShadowBlob()
 	{
-		return Kit.Prefab(Kit.Image("ShadowBlob", null, new Vector3(0f, 0.01f, 0f), 100, 100).gameObject);
+		return EngineHost.MakePrefab(Kit.Image("ShadowBlob", null, new Vector3(0f, 0.01f, 0f), 100, 100).gameObject);
 	}
 }

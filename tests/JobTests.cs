@@ -201,9 +201,11 @@ public class JobTests
 		for (int i = 0; i < 30 && !screen.Contains("state Attacking"); i++)
 			screen = game.Run("wait 1", "show");
 		Assert.Contains("state Attacking", screen);
-		game.Run("wait 3");
+		bool scratched = false;
+		for (int i = 0; i < 50 && !scratched; i++)
+			scratched = game.Run("wait 0.1", "show").Contains("scratch");
+		Assert.True(scratched);
 		Assert.True(Game.Find<Player>().HealthPoints < 16);
-		Assert.Contains(EngineHost.SceneObjects, go => go.name == "Scratch(Clone)");
 
 		// Shot dead, it falls and goes.
 		KillAll(game, "Zombie");

@@ -9,32 +9,28 @@ namespace ZombieShooterXXL.Tools.Particle {
 		/// The longest duration of the systems, in seconds.
 		/// </summary>
 		public float Duration {
-			get {
-				float duration = 0f;
-				foreach( ParticleSystem system in GetComponentsInChildren<ParticleSystem>() ) {
-					duration = Mathf.Max(duration, system.duration);
-				}
-				return duration;
-			}
+			get { return Longest(system => system.duration); }
 		}
 
 		/// <summary>
 		/// The longest start lifetime of the systems' particles, in seconds.
 		/// </summary>
 		public float StartLifeTime {
-			get {
-				float lifeTime = 0f;
-				foreach( ParticleSystem system in GetComponentsInChildren<ParticleSystem>() ) {
-					lifeTime = Mathf.Max(lifeTime, system.startLifetime);
-				}
-				return lifeTime;
-			}
+			get { return Longest(system => system.startLifetime); }
 		}
 
 		public void Play() {
 			foreach( ParticleSystem system in GetComponentsInChildren<ParticleSystem>() ) {
 				system.Play();
 			}
+		}
+
+		private float Longest( System.Func<ParticleSystem, float> value ) {
+			float longest = 0f;
+			foreach( ParticleSystem system in GetComponentsInChildren<ParticleSystem>() ) {
+				longest = Mathf.Max(longest, value(system));
+			}
+			return longest;
 		}
 	}
 }

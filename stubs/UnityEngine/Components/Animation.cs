@@ -1,5 +1,5 @@
 // Stand-in for the engine (UnityEngine): legacy Animation with timed clips, a play queue and
-// animation events sent as messages; Animator records what it is told (no skinning or blending).
+// animation events sent as messages; Animator only keeps its speed (no skinning or blending).
 using System;
 using System.Collections.Generic;
 
@@ -30,7 +30,14 @@ namespace UnityEngine
 		internal AnimationClip clip;
 		internal bool playing;
 
-		public string name { get; internal set; }
+		internal AnimationState( AnimationClip clip, string name )
+		{
+			this.clip = clip;
+			this.name = name;
+			speed = 1f;
+		}
+
+		public string name { get; private set; }
 		public float length { get { return clip.length; } }
 		public float time { get; set; }
 		public float speed { get; set; }
@@ -50,7 +57,7 @@ namespace UnityEngine
 		{
 			clips.Add(clip);
 			clipNames.Add(newName);
-			if( states != null ) states[newName] = new AnimationState { clip = clip, name = newName, speed = 1f };
+			if( states != null ) states[newName] = new AnimationState(clip, newName);
 		}
 
 		private Dictionary<string, AnimationState> States()
@@ -58,7 +65,7 @@ namespace UnityEngine
 			if( states == null ) {
 				states = new Dictionary<string, AnimationState>();
 				for( int i = 0; i < clips.Count; i++ ) {
-					states[clipNames[i]] = new AnimationState { clip = clips[i], name = clipNames[i], speed = 1f };
+					states[clipNames[i]] = new AnimationState(clips[i], clipNames[i]);
 				}
 			}
 			return states;
@@ -186,8 +193,7 @@ namespace UnityEngine
 		{
 			Type p = ParameterOf(e.functionName);
 			object arg = null;
-			if( p == typeof(int) ) arg = e.intParameter;
-			else if( p != null && p.IsEnum ) arg = Enum.ToObject(p, e.intParameter);
+			if( p == typeof(int) || (p != null && p.IsEnum) ) arg = e.intParameter;
 			else if( p == typeof(float) ) arg = e.floatParameter;
 			else if( p == typeof(string) ) arg = e.stringParameter;
 			else if( p == typeof(AnimationEvent) ) arg = e;
@@ -210,8 +216,7 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		internal string state;
 
-		public void Play( string stateName ) { state = stateName; }
+		public void Play( string stateName ) { }
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for the engine (UnityEngine): sound clips and sources that only keep time (no output).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -197,14 +197,10 @@ namespace UnityEngine
 		public static bool Raycast( Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance )
 		{
 			hitInfo = new RaycastHit();
-			Vector3 d = direction.normalized;
-			if( d.sqrMagnitude == 0f ) return false;
 			bool found = false;
-			foreach( var col in EngineHost.Live<Collider>() ) {
-				if( !col.enabled ) continue;
-				float t; Vector3 n;
-				if( col.GetBox().Ray(origin, d, out t, out n) && t <= maxDistance && (!found || t < hitInfo.distance) ) {
-					hitInfo = Hit(col, origin, d, t, n);
+			foreach( var hit in RaycastAll(origin, direction, maxDistance) ) {
+				if( !found || hit.distance < hitInfo.distance ) {
+					hitInfo = hit;
 					found = true;
 				}
 			}
@@ -231,15 +227,10 @@ namespace UnityEngine
 				if( !col.enabled ) continue;
 				float t; Vector3 n;
 				if( col.GetBox().Ray(origin, d, out t, out n) && t <= maxDistance ) {
-					hits.Add(Hit(col, origin, d, t, n));
+					hits.Add(new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = col });
 				}
 			}
 			return hits.ToArray();
-		}
-
-		private static RaycastHit Hit( Collider col, Vector3 o, Vector3 d, float t, Vector3 n )
-		{
-			return new RaycastHit { point = o + d * t, normal = n, distance = t, collider = col };
 		}
 
 		private const float gravity = -9.81f;

@@ -133,11 +133,9 @@ namespace UnityEngine
 		public float startLifetime = 5f;
 		public float startRotation;
 
-		[System.NonSerialized] private bool playing;
-		[System.NonSerialized] private int emitted;
-
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void Emit( int count ) { emitted += count; }
+		// Nothing is drawn, so there is nothing to play or emit.
+		public void Play() { }
+		public void Stop() { }
+		public void Emit( int count ) { }
 	}
 }

@@ -44,7 +44,6 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name, false);
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.activeFlag = src.activeFlag;
 			created.Add(go);
 			map[src] = go;

@@ -12,7 +12,6 @@ namespace UnityEngine
 		Transform transformComponent;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -82,15 +81,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-
-		public Component[] GetComponents(Type type)
-		{
-			var result = new List<Component>();
-			foreach( var c in components ) {
-				if( !c.destroyed && type.IsInstanceOfType(c) ) result.Add(c);
-			}
-			return result.ToArray();
-		}
 
 		public T[] GetComponents<T>() where T : Component
 		{

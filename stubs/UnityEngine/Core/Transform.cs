@@ -38,10 +38,11 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentTransform; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		// The world position, rotation and scale stay as they were.
+		void SetParent(Transform newParent)
 		{
 			if( newParent == (object)parentTransform ) return;
 			Vector3 pos = position, scale = lossyScale;
@@ -50,15 +51,13 @@ namespace UnityEngine
 			if( parentTransform != null ) parentTransform.children.Remove(this);
 			parentTransform = newParent;
 			if( newParent != null ) newParent.children.Add(this);
-			if( worldPositionStays ) {
-				position = pos;
-				rotation = rot;
-				if( newParent != null ) {
-					Vector3 ps = newParent.lossyScale;
-					scale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-				}
-				localScl = scale;
+			position = pos;
+			rotation = rot;
+			if( newParent != null ) {
+				Vector3 ps = newParent.lossyScale;
+				scale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
+			localScl = scale;
 			if( wasActive != owner.activeInHierarchy ) EngineHost.Refresh(owner, true);
 		}
 

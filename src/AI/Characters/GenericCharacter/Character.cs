@@ -73,10 +73,6 @@ namespace ZombieShooterXXL.AI.Characters.GenericCharacter {
 			StateMachine = new StateMachine(this);
 		}
 
-		public override void Start() {
-			base.Start();
-		}
-
 		public virtual void Update() {
 			StateMachine.Update();
 		}
