@@ -22,6 +22,7 @@ public class Game
 	{
 		Console.SetOut(Log);
 		EngineHost.Reset();
+		UnityEngine.Random.seed = 1; // the same rolls on every run
 		ForgetProfile();
 		Host.Start();
 	}
