@@ -41,7 +41,10 @@ public static class Host
 				EngineHost.Run(Number(arg));
 				break;
 			case "click":
-				Click(arg, output);
+				Click(arg, output, 1f / 60f);
+				break;
+			case "hold":
+				Click(arg, output, Number(words[2]));
 				break;
 			case "press":
 				Input.SetButton(arg, true);
@@ -121,7 +124,8 @@ public static class Host
 		return go != null ? go.GetComponent<Camera>() : null;
 	}
 
-	static void Click(string name, TextWriter output)
+	/// <summary>Mouse down on NAME, held for the given seconds of frames, then up the next frame.</summary>
+	static void Click(string name, TextWriter output, float seconds)
 	{
 		var go = Find(name).FirstOrDefault();
 		if (go == null)
@@ -138,7 +142,7 @@ public static class Host
 		Vector3 screen = cam.WorldToScreenPoint(PointOf(go));
 		Input.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
 		Input.SetMouseButton(0, true);
-		EngineHost.Step();
+		EngineHost.Run(seconds);
 		Input.SetMouseButton(0, false);
 		EngineHost.Step();
 	}

@@ -548,11 +548,8 @@ public class JobTests
 		game.Run("click PauseMenu/Resume");
 
 		// Holding the on-screen fire button shoots through InputManager.
-		var fire = Game.Find<Hud>().buttonFire.gameObject;
-		Press(fire, true);
-		Assert.True(InputManager.Instance.IsDown("Fire1"));
-		game.Run("wait 0.5");
-		Press(fire, false);
+		game.Run("hold Hud/Fire 0.5");
+		Assert.True(ActiveWeapon.AmmoInMagazine < 8);
 		Assert.False(InputManager.Instance.IsDown("Fire1"));
 
 		// No clicks while a purchase is open.
@@ -561,8 +558,6 @@ public class JobTests
 		CashShop.isPurchasing = false;
 
 		// Debug action Reload fills the magazine.
-		game.Run("press Shoot", "wait 0.5", "release Shoot");
-		Assert.True(ActiveWeapon.AmmoInMagazine < 8);
 		game.Run("tap Reload", "wait 3");
 		Assert.Equal(8, ActiveWeapon.AmmoInMagazine);
 
@@ -580,16 +575,6 @@ public class JobTests
 	{
 		yield return GameManager.Instance.StartCoroutine(CoroutineUtil.WaitForRealSeconds(seconds));
 		then();
-	}
-
-	/// <summary>Mouse down (or up) on a GUI object through its camera, one frame.</summary>
-	static void Press(GameObject go, bool down)
-	{
-		var cam = go.transform.root.GetComponent<Camera>();
-		var p = cam.WorldToScreenPoint(go.transform.TransformPoint(go.GetComponent<BoxCollider>().center));
-		Input.SetMousePosition(new Vector3(p.x, p.y, 0f));
-		Input.SetMouseButton(0, down);
-		EngineHost.Step();
 	}
 
 }

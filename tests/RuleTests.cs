@@ -60,9 +60,9 @@ public class RuleTests
 
 		int cap = profile.CalculateLevelXp(20);
 		profile.Xp = cap + 1;
-		Assert.Equal(2, profile.Level);
-		profile.Xp = cap;
 		Assert.Equal(20, profile.Level);
+		Assert.Equal(cap, profile.Xp);
+		profile.Xp = cap + 10;
 		profile.Level = 25;
 		Assert.Equal(20, profile.Level);
 		Assert.Equal(cap, profile.Xp);

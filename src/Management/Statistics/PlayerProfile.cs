@@ -134,11 +134,11 @@ namespace ZombieShooterXXL.Management.Statistics
 
 		public void SetXp(int xp)
 		{
-			// Cannot modify xp manually beyond the xp of MaxLevel.
-			bool isMaxLevel
-				= xp > CalculateLevelXp(MaxLevel);
+			// Xp beyond the xp of MaxLevel stops at that xp.
+			xp
+				= Mathf.Min(xp, CalculateLevelXp(MaxLevel));
 
-			if (xp == this.xp || isMaxLevel)
+			if (xp == this.xp)
 				return;
 
 			// Never override prior revisions of the experience points.

@@ -29,7 +29,7 @@ namespace ZombieShooterXXL.Props.Weapons.States
             }
 
             // Paused check keeps held fire from starting shots under a pause menu.
-            if (RewiredPlayer.player.GetButton("Shoot") && !Singleton<GameManager>.Instance.IsPaused)
+            if ((RewiredPlayer.player.GetButton("Shoot") || InputManager.Instance.IsDown("Fire1")) && !Singleton<GameManager>.Instance.IsPaused)
             {
                 weapon.StateMachine.ChangeState(new Shooting());
             }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ZombieShooterXXL.Management;
 using ZombieShooterXXL.Tools.StateMachine;
 
 namespace ZombieShooterXXL.Props.Weapons.States
@@ -43,7 +44,7 @@ namespace ZombieShooterXXL.Props.Weapons.States
 
             // Holding Shoot when the reload finishes goes straight into Shooting without returning
             // to Idle.
-            bool shoot = RewiredPlayer.player.GetButton("Shoot");
+            bool shoot = RewiredPlayer.player.GetButton("Shoot") || InputManager.Instance.IsDown("Fire1");
             weapon.Reload(false);
             weapon.UpdateHud();
 

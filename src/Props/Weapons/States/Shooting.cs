@@ -27,7 +27,7 @@ namespace ZombieShooterXXL.Props.Weapons.States
         {
             Weapon weapon = (Weapon)entity;
 
-            bool shoot = RewiredPlayer.player.GetButton("Shoot");
+            bool shoot = RewiredPlayer.player.GetButton("Shoot") || InputManager.Instance.IsDown("Fire1");
 
             if (waitingForInterval)
             {
