@@ -15,6 +15,8 @@ using ZombieShooterXXL.Props.Turrets;
 using ZombieShooterXXL.Props.Weapons;
 using ZombieShooterXXL.Props.Pickups;
 using ZombieShooterXXL;
+using BarrelSpawner = ZombieShooterXXL.Props.Barrel.BarrelSpawner;
+using WeaponRow = ZombieShooterXXL.GUI.Components.WeaponRow;
 
 public class JobTests
 {
@@ -181,8 +183,14 @@ public class JobTests
 		Assert.Equal("2", Text(game.Show(), "GUI/Hud/WaveIndicator/WaveNumber"));
 		game.AssertNoErrors();
 
+		// Forcing the next wave kills every character still alive.
+		for (int i = 0; i < 40 && Object.FindObjectsOfType<Character>().Count(c => c.health > 0) < 2; i++)
+			game.Run("wait 0.5");
+		WaveManager.Instance.NextWave();
+		Assert.DoesNotContain(Object.FindObjectsOfType<Character>(), c => c.health > 0);
+
 		// Past the last wave the run ends as a win.
-		for (int w = 2; w <= 10; w++)
+		for (int w = 3; w <= 10; w++)
 			WaveManager.Instance.NextWave();
 		var screen = game.Run("wait 1", "show");
 		Assert.Contains("menu: GameOverMenu", screen);
@@ -327,6 +335,11 @@ public class JobTests
 		Assert.Equal(WeaponID.M1911, ActiveWeapon.id);  // never back to the minigun
 		game.Run("click Loadout/1", "wait 2");
 		Assert.Equal(WeaponID.AK47, ActiveWeapon.id);
+
+		// SwitchRight held down moves one weapon only.
+		Game.Find<Turret>().weapons[WeaponID.Shotgun].Unlock();
+		game.Run("tap SwitchLeft", "wait 2", "press SwitchRight", "wait 1.5", "release SwitchRight", "wait 1");
+		Assert.Equal(WeaponID.AK47, ActiveWeapon.id);
 		game.AssertNoErrors();
 	}
 
@@ -372,6 +385,14 @@ public class JobTests
 	{
 		var game = QuietGraveyard();
 		Assert.Equal(4, Count(game.Show(), "Barrel"));
+		ShootAt(game, "Barrel", 0.5f);
+		Assert.Equal(3, Count(game.Run("wait 0.5", "show"), "Barrel"));
+		Assert.Equal(4, Count(game.Run("wait 10.5", "show"), "Barrel"));
+
+		// Points filled by another spawn during the timed wait: that spawn adds none, later ones go on.
+		ShootAt(game, "Barrel", 0.5f);
+		BarrelSpawner.Instance.SpawnBarrels();
+		game.Run("wait 10.5");
 		ShootAt(game, "Barrel", 0.5f);
 		Assert.Equal(3, Count(game.Run("wait 0.5", "show"), "Barrel"));
 		Assert.Equal(4, Count(game.Run("wait 10.5", "show"), "Barrel"));
@@ -487,6 +508,15 @@ public class JobTests
 		Assert.Contains("menu: -", screen);
 		Assert.Equal(1, Game.Find<Turret>().weapons[WeaponID.M1911].PowerLevel);
 		game.AssertNoErrors();
+
+		// A level-1 save with the AK47 still locked: its row unlocks it and shows its ammo button.
+		game = new Game();
+		PlayerPrefs.SetInt("ProfileLevel", 1);
+		game.ToGraveyard();
+		game.Run("click Hud/Upgrade", "click WeaponRow/UnlockRoot/Unlock");
+		var row = Object.FindObjectsOfType<WeaponRow>().Single(r => r.WeaponPrefab.id == WeaponID.AK47);
+		Assert.True(row.WeaponPrefab.Unlocked);
+		Assert.True(row.buttonAmmo.gameObject.activeSelf);
 	}
 
 	[Fact]

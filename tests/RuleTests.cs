@@ -191,6 +191,24 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void AModelWithoutFlashOrEjectPointsShootsAndScopes()
+	{
+		var game = Graveyard(() =>
+		{
+			PlayerPrefs.SetInt("WeaponSVDUnlocked", 1);
+			PlayerPrefs.SetInt("WeaponSVDAmmo", 10);
+			var svd = Game.Find<WeaponManager>().weaponPrefabs.Single(w => w.id == WeaponID.SVD);
+			var structure = svd.transform.Find("Model").GetComponent<ZombieShooterXXL.Tools.Model.WeaponStructure>();
+			structure.muzzleFlash = null;
+			structure.bulletEject = null;
+		});
+		game.Run("click Loadout/4", "wait 2", "press Shoot", "wait 0.3", "release Shoot", "wait 1", "tap Scope", "wait 1");
+		Assert.True(Turret().ActiveWeapon.AmmoInMagazine < 10);
+		Assert.True(Game.Find<ZombieShooterXXL.Player>().Camera.fieldOfView < 60f);
+		game.AssertNoErrors();
+	}
+
+	[Fact]
 	public void GoldDropSplitsIntoCoinsBiggestFirst()
 	{
 		var game = Graveyard();
@@ -271,6 +289,29 @@ public class RuleTests
 		var second = factory.Spawn();
 		Assert.Contains(second.PathFollower.Path, new[] { paths[1], paths[2] });
 		Assert.Equal(6 + 2, paths.Sum(p => p.CharacterLoad));
+
+		// With one path set missing a factory spawns on the other; with no Path at all, nothing.
+		var ai = AIManager.Instance;
+		var unburrowRoot = ai.unburrowPathsRoot;
+		Func<ZombieFactory> newFactory = () =>
+		{
+			var made = new GameObject("Factory").AddComponent<ZombieFactory>();
+			made.Prefabs = factory.Prefabs;
+			made.allowUnburrow = true;
+			return made;
+		};
+		var group = new GameObject("Group").AddComponent<Group>();
+		group.canCreaturesUnburrow = true;
+		group.unburrowChance = 100;
+		ai.unburrowPathsRoot = null;
+		Assert.Contains(newFactory().Spawn(group).PathFollower.Path, paths);
+		ai.pathsRoot = null;
+		ai.unburrowPathsRoot = unburrowRoot;
+		var unburrowOnly = newFactory();
+		Assert.Contains(unburrowOnly.Spawn().PathFollower.Path, unburrowOnly.UnburrowPaths);
+		ai.pathsRoot = new GameObject("NoPaths").transform;
+		ai.unburrowPathsRoot = null;
+		Assert.Null(newFactory().Spawn());
 		game.AssertNoErrors();
 	}
 
@@ -288,15 +329,19 @@ public class RuleTests
 	[Fact]
 	public void GroupsWaitWhileTheCharacterCapIsReached()
 	{
-		// wave 1 is "Z ZZ Z": with a cap of 2 the second group waits for the first zombie's death
-		var game = Graveyard(() => Game.Find<WaveManager>().maxCharacters = 2);
+		// wave 1 is "Z ZZ Z": with a cap of 2 the second group waits for the first zombie's death;
+		// with a cap of 1 that group, bigger than the cap, spawns whole once none are left
 		Func<int> alive = () => UnityEngine.Object.FindObjectsOfType<Zombie>().Count(z => !z.IsDead());
-		game.Run("wait 10");
-		Assert.Equal(1, alive());
-		UnityEngine.Object.FindObjectsOfType<Zombie>().First(z => !z.IsDead()).Die();
-		game.Run("wait 0.5");
-		Assert.Equal(2, alive());
-		game.AssertNoErrors();
+		foreach (int cap in new[] { 2, 1 })
+		{
+			var game = Graveyard(() => Game.Find<WaveManager>().maxCharacters = cap);
+			game.Run("wait 10");
+			Assert.Equal(1, alive());
+			UnityEngine.Object.FindObjectsOfType<Zombie>().First(z => !z.IsDead()).Die();
+			game.Run("wait 0.5");
+			Assert.Equal(2, alive());
+			game.AssertNoErrors();
+		}
 	}
 
 	[Fact]
@@ -323,10 +368,26 @@ public class RuleTests
 		var cash = menus.GetMenu<CashShopMenu>();
 		cash.clearMenuStack = true;
 		menus.ActivateMenu(cash, false);
+		Assert.False(menus.GetMenu<PauseMenu>().gameObject.activeSelf);
 		menus.DeactivateMenu();
 		Assert.Null(menus.ActiveMenu);
 		Assert.True(hud.gameObject.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
+		game.AssertNoErrors();
+	}
+
+	[Fact]
+	public void HighlightAddsAStepToTheButtonsOwnScale()
+	{
+		var game = new Game();
+		game.ToMainMenu();
+		var button = new GameObject("Big").AddComponent<ZombieShooterXXL.GUI.Components.Button>();
+		button.transform.localScale = new Vector3(2f, 2f, 2f);
+		EngineHost.Step();
+		button.SetObjectEnabled(true);
+		Assert.Equal(new Vector3(2.15f, 2.15f, 2.15f), button.transform.localScale);
+		button.SetObjectEnabled(false);
+		Assert.Equal(new Vector3(2f, 2f, 2f), button.transform.localScale);
 		game.AssertNoErrors();
 	}
 

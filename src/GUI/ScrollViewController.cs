@@ -28,8 +28,8 @@ namespace ZombieShooterXXL.GUI
 		{
 			get
 			{
-				// Normalised scroll, from 0 at the top to 1 at offsetMax.
-				return offset / offsetMax;
+				// Normalised scroll, from 0 at the top to 1 at offsetMax; 0 when nothing can scroll.
+				return offsetMax > 0 ? offset / offsetMax : 0;
 			}
 			set
 			{

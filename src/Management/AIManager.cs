@@ -32,8 +32,8 @@ namespace ZombieShooterXXL.Management
 				Debug.LogWarning("AI Paths missing. This can cause CharacterFactories to malfunction.");
 
 			// Only paths under pathsRoot are collected. Paths under unburrowPathsRoot are not in
-			// this array.
-			paths = pathsRoot.GetComponentsInChildren<Path>();
+			// this array, and without a pathsRoot it is empty.
+			paths = pathsRoot != null ? pathsRoot.GetComponentsInChildren<Path>() : new Path[0];
 		}
 
 		public void ResetPathLoads()

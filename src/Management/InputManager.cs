@@ -56,19 +56,20 @@ namespace ZombieShooterXXL.Management {
         }
 
         void UpdateDebugControls() {
-            if (RewiredPlayer.player.GetButton("Reload")) {
+            // Each press acts once; a scene without a turret or weapon ignores these.
+            if (RewiredPlayer.player.GetButtonDown("Reload")) {
                 Turret turret = GameManager.Instance.Turret;
-                turret.ActiveWeapon.StateMachine.ChangeState(new Reloading());
+                if (turret && turret.ActiveWeapon) turret.ActiveWeapon.StateMachine.ChangeState(new Reloading());
             }
 
-            if (RewiredPlayer.player.GetButton("SwitchLeft")) {
+            if (RewiredPlayer.player.GetButtonDown("SwitchLeft")) {
                 Turret turret = GameManager.Instance.Turret;
-                turret.SwitchToPreviousWeapon();
+                if (turret) turret.SwitchToPreviousWeapon();
             }
 
-            if (RewiredPlayer.player.GetButton("SwitchRight")) {
+            if (RewiredPlayer.player.GetButtonDown("SwitchRight")) {
                 Turret turret = GameManager.Instance.Turret;
-                turret.SwitchToNextWeapon();
+                if (turret) turret.SwitchToNextWeapon();
             }
 
             if (Input.GetKey(KeyCode.P)) {

@@ -53,8 +53,9 @@ namespace ZombieShooterXXL.Management {
         }
 
         public void ActivateMenu(Menu menu, bool animate) {
-            // A menu that clears the stack calls OnUnstacked on every stacked menu before it is
-            // pushed.
+            // The visible menu is hidden before a menu that clears the stack calls OnUnstacked on
+            // every stacked menu.
+            if (ActiveMenu != null) { ActiveMenu.gameObject.SetActive(false); }
             if (menu.clearMenuStack) { EraseStack(); }
             
             Hud hud = Hud.Instance;
@@ -62,7 +63,6 @@ namespace ZombieShooterXXL.Management {
             // empties.
             if (hud != null) { hud.gameObject.SetActive(false); }
 
-            if (ActiveMenu != null) { ActiveMenu.gameObject.SetActive(false); }
             menuStack.Push(menu);
             menu.OnStacked();
 

@@ -21,8 +21,8 @@ namespace ZombieShooterXXL.GUI.Components
     void Start()
     {
       originalScale  = transform.localScale;
-      // The highlight scale is stored in absolute terms, yet SetObjectEnabled multiplies by it
-      // again, so a scale of 1 becomes 2.15.
+      // The highlight scale is stored in absolute terms, so a scale of 1 becomes 1.15 and 2
+      // becomes 2.15.
       animateScale.x = originalScale.x + 0.15f;
       animateScale.y = originalScale.y + 0.15f;
       animateScale.z = originalScale.z + 0.15f;
@@ -84,7 +84,7 @@ namespace ZombieShooterXXL.GUI.Components
     public void SetObjectEnabled(bool enabled)
     {
       if (enabled)
-        transform.localScale = Vector3.Scale (originalScale, animateScale);
+        transform.localScale = animateScale;
       else
         transform.localScale = originalScale;
     }

@@ -72,13 +72,9 @@ namespace ZombieShooterXXL.GUI.Components
             this.textUnlockLevel.Text = weaponPrefab.unlockLevel.ToString();
             this.textAmmoPrice.Text = "$" + weaponPrefab.clipPrice;
 
-            // SetWeapon only ever hides these elements, so a row reused for another weapon keeps
-            // whatever an earlier weapon hid.
-            if (this.weaponPrefab.Unlocked)
-                this.unlockRoot.SetActive(false);
-
-            if (this.weaponPrefab.Ammo == this.weaponPrefab.maxAmmo || !this.weaponPrefab.Unlocked)
-                this.buttonAmmo.gameObject.SetActive(false);
+            // Both elements are shown or hidden for this weapon, so a reused row shows what it needs.
+            this.unlockRoot.SetActive(!this.weaponPrefab.Unlocked);
+            this.buttonAmmo.gameObject.SetActive(this.weaponPrefab.Ammo != this.weaponPrefab.maxAmmo && this.weaponPrefab.Unlocked);
 
             this.spriteWeapon.sprite = weaponPrefab.sprite;
             this.spriteWeaponLabel.sprite = weaponPrefab.label;
@@ -104,8 +100,8 @@ namespace ZombieShooterXXL.GUI.Components
             if (hasEnoughGold)
             {
                 this.DeductGold(goldToDeduct);
-                // One purchase adds a whole bundle with no clamp, so Ammo can exceed maxAmmo; the
-                // button then stays visible because the check below uses equality.
+                // One purchase adds a whole bundle; the Ammo setter caps it at maxAmmo, and the
+                // check below then hides the button.
                 this.weaponPrefab.Ammo += (this.weaponPrefab.magazineSize * this.weaponPrefab.clipsPerPurchase);
                 this.weaponPrefab.Save();
 
@@ -142,6 +138,8 @@ namespace ZombieShooterXXL.GUI.Components
 
             this.UpdateAmmo();
             this.unlockRoot.SetActive(false);
+            // The ammo button, hidden while the weapon was locked, shows again.
+            this.buttonAmmo.gameObject.SetActive(this.weaponPrefab.Ammo != this.weaponPrefab.maxAmmo && !this.weaponPrefab.unlimitedAmmo);
         }
 
         private void OnStatPowerClicked(GuiComponent sender)

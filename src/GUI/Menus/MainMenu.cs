@@ -114,6 +114,9 @@ namespace ZombieShooterXXL.GUI.Menus
 		{
 			var factory = AIManager.Instance.GetFactory(CharacterType.Zombie);
 			var character = factory.Spawn();
+			// Without a path the factory spawns nothing.
+			if (character == null)
+				return;
 
 			character.canJump = false;
 			// Each finished path despawns this zombie and spawns a new one, so the number of

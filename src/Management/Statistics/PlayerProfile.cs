@@ -149,9 +149,12 @@ namespace ZombieShooterXXL.Management.Statistics
 			int levelXp
 				= CalculateLevelXp(Level + 1);
 
-			// Level has been reached.
+			// Level has been reached. LevelUp stores the xp through Xp, which notifies once.
 			if (newXp >= levelXp && Level < MaxLevel)
+			{
 				LevelUp(newXp);
+				return;
+			}
 
 			this.xp = newXp;
 

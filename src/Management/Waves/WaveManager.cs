@@ -109,8 +109,8 @@ namespace ZombieShooterXXL.Management.Waves
 
             // Converts the one-based startingWave to an index just before it, because NextWave
             // increments first. Wave 3 gives index 1, then NextWave moves to 2. The upper bound
-            // keeps at least the last wave playable.
-            currentWaveIndex = Mathf.Clamp(startingWave - 2, -1, TotalWaves - 2);
+            // keeps at least the last wave playable; with no waves the index stays -1.
+            currentWaveIndex = Mathf.Max(Mathf.Min(startingWave - 2, TotalWaves - 2), -1);
             NextWave();
         }
 
@@ -120,8 +120,9 @@ namespace ZombieShooterXXL.Management.Waves
             {
                 CurrentGroup = group;
 
-                // limit number of spawned creatures at the same time
-                while (spawnedCharacters.Count + group.creatures.Count > maxCharacters)
+                // limit number of spawned creatures at the same time; a group larger than the
+                // limit waits until none are left
+                while (spawnedCharacters.Count > 0 && spawnedCharacters.Count + group.creatures.Count > maxCharacters)
                     yield return null;
 
                 SpawnGroup(group);
@@ -180,11 +181,14 @@ namespace ZombieShooterXXL.Management.Waves
         [ContextMenu("Force next wave")]
         public void NextWave()
         {
+            // A running spawn or downtime of the wave left behind stops here.
+            StopAllCoroutines();
+
             // Clear all characters
             if (spawnedCharacters.Count > 0)
             {
-                // Die may unregister characters and shrink this list while the loop runs.
-                for (int i = 0; i < spawnedCharacters.Count; i++)
+                // Die unregisters each character, so the list is walked from its end.
+                for (int i = spawnedCharacters.Count - 1; i >= 0; i--)
                 {
                     var sc = spawnedCharacters[i];
                     sc.Die();

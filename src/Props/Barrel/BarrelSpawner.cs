@@ -97,8 +97,10 @@ namespace ZombieShooterXXL.Props.Barrel {
 			yield return new WaitForSeconds(randomInterval);
 
 			// The list can empty during the wait, for example if Start filled every point
-			// meanwhile; this call needs at least one free point.
-			SpawnRandomBarrel();
+			// meanwhile; then nothing is spawned.
+			if( availableSpawnpoints.Count > 0 ) {
+				SpawnRandomBarrel();
+			}
 			waitingForSpawn = false;
 		}
 

@@ -100,16 +100,16 @@ namespace ZombieShooterXXL.Props.Turrets
         {
             WeaponManager weaponManager = Singleton<WeaponManager>.Instance;
             List<WeaponId> weaponOrder = weaponManager.weaponOrder;
-            // An id missing from weaponOrder gives -1, so previous clamps to index 0 and next to
-            // index 0 as well.
-            int index = FindWeaponIndex(ActiveWeapon.id);
+            // An id missing from weaponOrder, or no active weapon, gives -1, so previous clamps to
+            // index 0 and next to index 0 as well.
+            int index = ActiveWeapon != null ? FindWeaponIndex(ActiveWeapon.id) : -1;
 
             // Clamped rather than wrapped: at the first weapon, pressing previous picks the same
             // weapon and nothing happens.
             WeaponId weaponId = weaponOrder[Mathf.Clamp(index - 1, 0, weaponOrder.Count - 1)];
 
             // The Minigun cannot be reached by switching backward, only forward.
-            if (weapons[weaponId].Unlocked && weaponId != ActiveWeapon.id && weaponId != WeaponId.Minigun)
+            if (weapons[weaponId].Unlocked && (ActiveWeapon == null || weaponId != ActiveWeapon.id) && weaponId != WeaponId.Minigun)
             {
                 SwitchToWeapon(weaponId);
             }
@@ -119,12 +119,12 @@ namespace ZombieShooterXXL.Props.Turrets
         {
             WeaponManager weaponManager = Singleton<WeaponManager>.Instance;
             List<WeaponId> weaponOrder = weaponManager.weaponOrder;
-            int index = FindWeaponIndex(ActiveWeapon.id);
+            int index = ActiveWeapon != null ? FindWeaponIndex(ActiveWeapon.id) : -1;
 
             WeaponId weaponId = weaponOrder[Mathf.Clamp(index + 1, 0, weaponOrder.Count - 1)];
 
             // A locked neighbour blocks the switch; it is not skipped to the next unlocked weapon.
-            if (weapons[weaponId].Unlocked && weaponId != ActiveWeapon.id)
+            if (weapons[weaponId].Unlocked && (ActiveWeapon == null || weaponId != ActiveWeapon.id))
             {
                 SwitchToWeapon(weaponId);
             }

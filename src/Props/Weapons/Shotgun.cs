@@ -62,9 +62,8 @@ namespace ZombieShooterXXL.Props.Weapons
         public override void OnBulletHit(bool headshot)
         {
             this.bulletHit = true;
-            // The last pellet reported wins, so a body hit after a headshot clears the headshot
-            // flag.
-            this.headshot = headshot;
+            // Any headshot among the pellets makes the shot a headshot.
+            this.headshot |= headshot;
         }
 
         public override void OnBulletMissed()

@@ -449,13 +449,13 @@ namespace ZombieShooterXXL.Props.Weapons
 					Entity entity = GetEntity(raycastHit);
 					if (entity != null)
 					{
-						hit = OnEntityHit(entity, raycastHit);
+						hit |= OnEntityHit(entity, raycastHit);
 					}
 				}
 			}
 
-			// With a penetrating ray only the last entity's result decides hit or miss, and a ray
-			// that hits something without an entity counts as a miss.
+			// With a penetrating ray any character hit makes it a hit, and a ray that hits
+			// something without an entity counts as a miss.
 			if (raycastHits.Length == 0 || !hit)
 			{
 				OnBulletMissed();
@@ -520,8 +520,8 @@ namespace ZombieShooterXXL.Props.Weapons
 				return;
 			}
 
-			// Spawn muzzle flash
-			foreach (ParticleSystem particle in muzzleFlashParticleSystems)
+			// Spawn muzzle flash (a model may have no muzzle flash or bullet eject point)
+			foreach (ParticleSystem particle in muzzleFlashParticleSystems ?? new ParticleSystem[0])
 			{
 				// Rotate the muzzle flash (20 degrees)
 				particle.startRotation += 0.34906584f;
@@ -529,7 +529,8 @@ namespace ZombieShooterXXL.Props.Weapons
 			}
 
 			// Eject bullet shell
-			bulletEject.Emit(1);
+			if (bulletEject != null)
+				bulletEject.Emit(1);
 		}
 		#endregion
 		#region Visibility
@@ -537,9 +538,11 @@ namespace ZombieShooterXXL.Props.Weapons
 		{
 			visible = visibility;
 
-			muzzleFlash.SetActive(visibility);
+			if (muzzleFlash != null)
+				muzzleFlash.SetActive(visibility);
 			model.SetActive(visibility);
-			bulletEject.gameObject.SetActive(visibility);
+			if (bulletEject != null)
+				bulletEject.gameObject.SetActive(visibility);
 		}
 		#endregion
 		#region Scoping

@@ -74,15 +74,19 @@ namespace ZombieShooterXXL.AI.Characters.GenericCharacter
             Path path = null;
             // The roll succeeds with about unburrowChance percent odds: a chance of 25 gives a
             // range of 0 to 4, and only values up to 1 pass. A chance of 100 or more always
-            // passes.
-            if (group != null && group.canCreaturesUnburrow && allowUnburrow && (Random.Range(0.0f, 100.0f / group.unburrowChance) <= 1.0f))
+            // passes. Where only one path set exists, every spawn takes that set.
+            if (group != null && group.canCreaturesUnburrow && allowUnburrow && UnburrowPaths != null && (Random.Range(0.0f, 100.0f / group.unburrowChance) <= 1.0f))
             {
                 path = GetBestPath(UnburrowPaths);
             }
             else
             {
-                path = GetBestPath(Paths);
+                path = GetBestPath(Paths ?? UnburrowPaths);
             }
+
+            // A path root without Path children gives no path, and nothing is spawned.
+            if (path == null)
+                return null;
 
             // A path with no nodes falls back to the prefab's own position.
             Vector3 position = path.Nodes.Count > 0 ? path.Nodes[0].position : prefab.transform.position;

@@ -23,13 +23,12 @@ namespace ZombieShooterXXL.Props.Turrets.States
             Turret turret = (Turret)entity;
             float movement = RewiredPlayer.player.GetAxis("MoveY");
 
-            // GetButton is true on every held frame, so this fires repeatedly; it stops once
-            // SwitchToWeapon has moved the turret to Holstering.
-            if (RewiredPlayer.player.GetButton("SwitchLeft"))
+            // GetButtonDown is true on the pressed frame only, so one press switches one weapon.
+            if (RewiredPlayer.player.GetButtonDown("SwitchLeft"))
             {
                 turret.SwitchToPreviousWeapon();
             }
-            else if (RewiredPlayer.player.GetButton("SwitchRight"))
+            else if (RewiredPlayer.player.GetButtonDown("SwitchRight"))
             {
                 turret.SwitchToNextWeapon();
             }

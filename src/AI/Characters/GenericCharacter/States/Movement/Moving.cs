@@ -47,11 +47,11 @@ namespace ZombieShooterXXL.AI.Characters.GenericCharacter.States.Movement
     public override void Update(MonoBehaviour entity) {
       var character = (Character) entity;
 
-      // Update does not return after this state change, so the jump and sound logic below still
-      // run in this frame.
+      // Update returns after this state change, so no jump or footstep plays over the attack.
       if (character.IsPlayerReached()) {
         character.PathFollower.enabled = false;
         character.ChangeState(CharacterStates.Attacking);
+        return;
       }
 
       timeTillRandomlyJump -= Time.deltaTime;
