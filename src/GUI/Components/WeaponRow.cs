@@ -136,10 +136,8 @@ namespace ZombieShooterXXL.GUI.Components
 
             this.weaponPrefab.Unlock();
 
-            this.UpdateAmmo();
-            this.unlockRoot.SetActive(false);
-            // The ammo button, hidden while the weapon was locked, shows again.
-            this.buttonAmmo.gameObject.SetActive(this.weaponPrefab.Ammo != this.weaponPrefab.maxAmmo && !this.weaponPrefab.unlimitedAmmo);
+            // Refreshing the row hides the unlock panel and shows the ammo button hidden while locked.
+            this.SetWeapon(this.weaponPrefab);
         }
 
         private void OnStatPowerClicked(GuiComponent sender)
