@@ -72,9 +72,9 @@ namespace ZombieShooterXXL.Effects
     
     public void OnTriggerEnter(Collider collider)
     {
-      ColliderCallback  c = collider.GetComponent<ColliderCallback>();
+      ColliderCallback  callback = collider.GetComponent<ColliderCallback>();
       // Hits on child colliders are routed to their owning entity through ColliderCallback.
-      Entity parent       = c ? c.parent : collider.GetComponent<Entity>();
+      Entity parent       = callback ? callback.parent : collider.GetComponent<Entity>();
       // Dead entities are skipped, so one kill is counted once even if several colliders enter.
       if (!parent || parent.IsDead())
         return; // invalid target or dead already
@@ -97,10 +97,10 @@ namespace ZombieShooterXXL.Effects
         else if (weapon == null)
         {
           // Kills without a weapon are credited to the turret's active weapon.
-          Turret t = Singleton<GameManager>.Instance.Turret;
-          if (t != null)
+          Turret turret = Singleton<GameManager>.Instance.Turret;
+          if (turret != null)
           {
-            Weapon activeWeapon = t.ActiveWeapon;
+            Weapon activeWeapon = turret.ActiveWeapon;
             Singleton<Session>.Instance.OnKill((Character)parent, activeWeapon.id, false); // AoE
           }
         }

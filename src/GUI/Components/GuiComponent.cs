@@ -368,7 +368,7 @@ namespace ZombieShooterXXL.GUI.Components
         {
             cachedBounds = GetBounds(gameObject);
 
-            // 3. Expand bounds by children
+            // Expand bounds by children
             foreach (Transform child in transform)
             {
                 var go = child.gameObject;
@@ -396,10 +396,10 @@ namespace ZombieShooterXXL.GUI.Components
             // anchorPosition is measured from the top left, x to the right and y downwards, as a
             // fraction of size. Example: bounds min (0,0), max (4,2) with anchor (0.5,0.5) puts
             // the pivot at (2,1).
-            Vector3 v = new Vector3(cachedBounds.min.x, cachedBounds.max.y, transform.position.z);
+            Vector3 topLeft = new Vector3(cachedBounds.min.x, cachedBounds.max.y, transform.position.z);
             Vector3 size = cachedBounds.size;
 
-            var targetPos = new Vector3(v.x + anchorPosition.x * size.x, v.y - anchorPosition.y * size.y, transform.position.z);
+            var targetPos = new Vector3(topLeft.x + anchorPosition.x * size.x, topLeft.y - anchorPosition.y * size.y, transform.position.z);
             SetAnchorPosition(targetPos);
         }
 

@@ -181,8 +181,8 @@ namespace ZombieShooterXXL.GUI.Menus
             scratchGo.transform.position = playerCamera.ViewportToWorldPoint(newScreenPos);
             // The tilt depends on the clamped side: 45 degrees on the left and -15 degrees on the
             // right.
-            var yRotation = (newScreenPos.x <= 0.5f) ? 45f : -15f;
-            scratchGo.transform.rotation = Quaternion.Euler(new Vector3(0, 0, yRotation));
+            var zRotation = (newScreenPos.x <= 0.5f) ? 45f : -15f;
+            scratchGo.transform.rotation = Quaternion.Euler(new Vector3(0, 0, zRotation));
 
             // Uses the position before clamping. Hits outside the view (x below 0 or above 1) also
             // flash the arrow for that side.

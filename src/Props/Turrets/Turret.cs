@@ -51,8 +51,8 @@ namespace ZombieShooterXXL.Props.Turrets
 
             LoadWeapons();
 
-            WeaponManager weapon = Singleton<WeaponManager>.Instance;
-            WeaponId startWeapon = weapon.startingWeapon;
+            WeaponManager weaponManager = Singleton<WeaponManager>.Instance;
+            WeaponId startWeapon = weaponManager.startingWeapon;
 
             // With WeaponId.None no weapon is active and ActiveWeapon stays null.
             if (startWeapon != WeaponId.None)
@@ -141,10 +141,10 @@ namespace ZombieShooterXXL.Props.Turrets
 
             // Stored for the holster states to pick up, since the message carries only its type.
             pendingWeaponId = weaponId;
-            Message n = new Message(this.gameObject, this.gameObject, MessageType.WeaponHolster);
+            Message message = new Message(this.gameObject, this.gameObject, MessageType.WeaponHolster);
             // Only Idle reacts to WeaponHolster, so a request during holstering or raising is
             // dropped.
-            this.StateMachine.HandleMessage(n);
+            this.StateMachine.HandleMessage(message);
         }
 
         public void ActivateWeapon(WeaponId weaponId)
@@ -170,10 +170,10 @@ namespace ZombieShooterXXL.Props.Turrets
 
         public Weapon CreateWeapon(Weapon weaponPrefab)
         {
-            Vector3 posiion = weaponPrefab.transform.position;
+            Vector3 position = weaponPrefab.transform.position;
             Quaternion rotation = weaponPrefab.transform.rotation;
 
-            GameObject weaponObject = (GameObject)Instantiate(weaponPrefab.gameObject, posiion, rotation);
+            GameObject weaponObject = (GameObject)Instantiate(weaponPrefab.gameObject, position, rotation);
             weaponObject.transform.position = this.transform.position;
             weaponObject.transform.rotation = this.transform.rotation;
             weaponObject.transform.parent = this.transform;

@@ -304,10 +304,10 @@ namespace ZombieShooterXXL.Props.Weapons
 			Transform bulletEject = structure.bulletEject;
 			if (bulletEject != null)
 			{
-				GameObject @object = (GameObject)Instantiate(bulletEjectPrefab, bulletEject.position, bulletEject.rotation);
-				@object.transform.parent = bulletEject;
+				GameObject bulletEjectObject = (GameObject)Instantiate(bulletEjectPrefab, bulletEject.position, bulletEject.rotation);
+				bulletEjectObject.transform.parent = bulletEject;
 
-				this.bulletEject = @object.GetComponent<ParticleSystem>();
+				this.bulletEject = bulletEjectObject.GetComponent<ParticleSystem>();
 			}
 
 			Transform laser = structure.laser;
@@ -698,12 +698,12 @@ namespace ZombieShooterXXL.Props.Weapons
 			Vector3 position = rayCastHit.point;
 			Quaternion rotation = Quaternion.LookRotation(rayCastHit.normal);
 
-			GameObject @object = Singleton<EffectManager>.Instance.SpawnImpact(entity.material, position, rotation);
-			if (@object != null)
+			GameObject impact = Singleton<EffectManager>.Instance.SpawnImpact(entity.material, position, rotation);
+			if (impact != null)
 			{
 				// Check if the entity allows bulletholes
-				Transform bulletHole = @object.transform.FindChild("Bullet Hole");
-				if (bulletHole && @object)
+				Transform bulletHole = impact.transform.FindChild("Bullet Hole");
+				if (bulletHole && impact)
 				{
 					bulletHole.gameObject.SetActive(entity.allowBulletHoles);
 				}

@@ -9,13 +9,13 @@ namespace ZombieShooterXXL.Tools.Model
 		/// </summary>
 		public GameObject Attach(Transform transform, GameObject prefab)
 		{
-			GameObject @object = (GameObject)Instantiate(prefab, transform.position, transform.rotation);
-			@object.transform.parent = transform;
-			@object.transform.localPosition = prefab.transform.localPosition;
-			@object.transform.localRotation = prefab.transform.localRotation;
-			@object.transform.localScale = prefab.transform.localScale;
+			GameObject instance = (GameObject)Instantiate(prefab, transform.position, transform.rotation);
+			instance.transform.parent = transform;
+			instance.transform.localPosition = prefab.transform.localPosition;
+			instance.transform.localRotation = prefab.transform.localRotation;
+			instance.transform.localScale = prefab.transform.localScale;
 
-			return @object;
+			return instance;
 		}
 
 		public T Attach<T>(Transform transform, T prefab)

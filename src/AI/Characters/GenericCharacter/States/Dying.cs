@@ -4,7 +4,7 @@ using ZombieShooterXXL.Tools.StateMachine;
 namespace ZombieShooterXXL.AI.Characters.GenericCharacter.States
 {
   /// <summary>
-  /// Plays the death clip and then despawns the character after timeUntilExplode seconds have built
+  /// Plays the death clip and then despawns the character after timeUntilDespawn seconds have built
   /// up in Update.
   /// </summary>
   public class Dying : State
@@ -13,7 +13,7 @@ namespace ZombieShooterXXL.AI.Characters.GenericCharacter.States
     /// <summary>
     /// The time is in seconds: at 60 fps, despawn happens after about 60 frames.
     /// </summary>
-    private float timeUntilExplode = 1;
+    private float timeUntilDespawn = 1;
     private string DeathAnimationName { get; set; }
 
     public Dying() {
@@ -43,7 +43,7 @@ namespace ZombieShooterXXL.AI.Characters.GenericCharacter.States
 
       // currentTime is never reset, so a reused instance carries over the time it has already
       // built up.
-      if (currentTime >= timeUntilExplode) {
+      if (currentTime >= timeUntilDespawn) {
         character.Despawn();
       }
     }

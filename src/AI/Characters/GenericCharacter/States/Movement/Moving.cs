@@ -100,8 +100,8 @@ namespace ZombieShooterXXL.AI.Characters.GenericCharacter.States.Movement
       if (numberOfWalkSounds > 0) {
         var index = UnityEngine.Random.Range(0, character.walkSounds.Count);
 
-        var availableWalkSounds = character.walkSounds[index];
-        character.audio.clip = availableWalkSounds;
+        var walkSound = character.walkSounds[index];
+        character.audio.clip = walkSound;
         character.audio.Play();
       }
     }
