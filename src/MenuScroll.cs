@@ -54,7 +54,7 @@ public class MenuScroll : MonoBehaviour {
 
     public void GetChildrenButtons()
     {
-        children = gameObject.GetComponentsInChildren<Button>() as Button[];
+        children = gameObject.GetComponentsInChildren<Button>();
 
         foreach (var child in children)
         {

@@ -24,12 +24,11 @@ public class SparrowConfigIO {
     /// </summary>
     public static void Load() {
 
-        XDocument xdoc = null;
         XElement el;
 
         string configText = (Resources.Load(SCPaths.CONFIG_RESOURCE_NAME) as TextAsset).ToString();
 
-        xdoc = XDocument.Parse(configText);
+        XDocument xdoc = XDocument.Parse(configText);
 
         // GooglePlay is the fallback when STORE is absent or names no known store.
         _store = AndroidStore.GooglePlay;

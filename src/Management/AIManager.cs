@@ -49,15 +49,15 @@ namespace ZombieShooterXXL.Management
 			this.registry = new Dictionary<CharacterType, CharacterFactory>
 			{
 				// Zombies
-                { CharacterType.Zombie,                 (CharacterFactory)GetComponent<ZombieFactory>() },
-				{ CharacterType.FatZombie,              (CharacterFactory)GetComponent<FatZombieFactory>() },
-				{ CharacterType.FlameZombie,            (CharacterFactory)GetComponent<FlameZombieFactory>() },
-				{ CharacterType.Skeleton,               (CharacterFactory)GetComponent<SkeletonFactory>() },
-				{ CharacterType.ArmoredSkeleton,        (CharacterFactory)GetComponent<ArmoredSkeletonFactory>() },
+                { CharacterType.Zombie,                 GetComponent<ZombieFactory>() },
+				{ CharacterType.FatZombie,              GetComponent<FatZombieFactory>() },
+				{ CharacterType.FlameZombie,            GetComponent<FlameZombieFactory>() },
+				{ CharacterType.Skeleton,               GetComponent<SkeletonFactory>() },
+				{ CharacterType.ArmoredSkeleton,        GetComponent<ArmoredSkeletonFactory>() },
 
 				// Survivors
-				{ CharacterType.Survivor,               (CharacterFactory)GetComponent<SurvivorFactory>() },
-				{ CharacterType.SkeletonLord,           (CharacterFactory)GetComponent<SkeletonLordFactory>() },
+				{ CharacterType.Survivor,               GetComponent<SurvivorFactory>() },
+				{ CharacterType.SkeletonLord,           GetComponent<SkeletonLordFactory>() },
 			};
 		}
 		

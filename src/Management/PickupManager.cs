@@ -209,15 +209,15 @@ namespace ZombieShooterXXL.Management {
         /// An effect is active exactly while its disable coroutine is pending.
         /// </summary>
         public bool IsExperienceBoostActive() {
-            return !(experienceBoostCoroutine == null);
+            return experienceBoostCoroutine != null;
         }
 
         public bool IsDoubleScoreActive() {
-            return !(doubleScoreCoroutine == null);
+            return doubleScoreCoroutine != null;
         }
 
         public bool IsBerserkerActive() {
-            return !(berserkerCoroutine == null);
+            return berserkerCoroutine != null;
         }
     }
 }

@@ -19,16 +19,10 @@ namespace ZombieShooterXXL.Management {
 		public WeaponID startingWeapon;
 
 		private void Update() {
-			bool checkFinished = true;
-
 			// Every frame each registered prefab checks its own unlock achievements.
 			foreach( var entry in weaponRegistry ) {
 				Weapon weapon = entry.Value;
 				weapon.CheckUnlockAchievements();
-				
-				if( !weapon.totallyUpgraded ) {
-					checkFinished = false;
-				}
 			}
 		}
 

@@ -1,3 +1,4 @@
+using UnityEngine;
 using ZombieShooterXXL.Management;
 using ZombieShooterXXL.Tools;
 
@@ -18,21 +19,21 @@ namespace ZombieShooterXXL.Props {
 		}
 
 		private void UpdatePosition() {
-			UnityEngine.Vector3 direction = Player.transform.position - transform.position;
+			Vector3 direction = Player.transform.position - transform.position;
 			direction.Normalize();
 
 			// Speed is distance per fixed step, not per second.
-			UnityEngine.Vector3 movement = direction * speed;
-			UnityEngine.Vector3 newPosition = transform.position + movement;
+			Vector3 movement = direction * speed;
+			Vector3 newPosition = transform.position + movement;
 			transform.position = newPosition;
 		}
 
 		private void UpdateRotation() {
-			UnityEngine.Quaternion newRotation = UnityEngine.Quaternion.LookRotation(Player.transform.position - transform.position);
+			Quaternion newRotation = Quaternion.LookRotation(Player.transform.position - transform.position);
 			transform.rotation = newRotation;
 		}
 
-		public void OnTriggerEnter( UnityEngine.Collider collider ) {
+		public void OnTriggerEnter( Collider collider ) {
 			// Only colliders under the object named "PlayerHitboxes" count as hits.
 			if( collider.transform.parent && collider.transform.parent.name == "PlayerHitboxes" ) {
 				// Deals 4 hp, which is one health bar, and no scratch effect.

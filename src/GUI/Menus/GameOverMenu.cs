@@ -89,8 +89,8 @@ namespace ZombieShooterXXL.GUI.Menus
             // The scope is turned off and the aiming and weapon scripts are disabled, so game
             // input stops behind the menu.
             gameManager.Turret.ActiveWeapon.Scoped = false;
-            (gameManager.MouseLookCamera as MouseLook).enabled = false;
-            (gameManager.MouseLookTurret as MouseLook).enabled = false;
+            gameManager.MouseLookCamera.enabled = false;
+            gameManager.MouseLookTurret.enabled = false;
             gameManager.Turret.ActiveWeapon.enabled = false;
             gameManager.Turret.enabled = false;
 

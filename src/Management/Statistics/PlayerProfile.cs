@@ -260,7 +260,7 @@ namespace ZombieShooterXXL.Management.Statistics
 			// Level is restored first and seeds xp at that level's threshold. The stored xp can
 			// then only raise it.
 			Level = Mathf.Clamp(Load(keyLevel), 0, MaxLevel);
-			Xp = Mathf.Clamp(Load(keyXp), 0, CalculateLevelXp(20));
+			Xp = Mathf.Clamp(Load(keyXp), 0, CalculateLevelXp(MaxLevel));
 			Score = Load(keyScore);
 
 			weaponStatistics = new Dictionary<WeaponID, WeaponStatistics>();

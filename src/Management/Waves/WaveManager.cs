@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using ZombieShooterXXL.AI.Characters;
 using ZombieShooterXXL.AI.Characters.GenericCharacter;
@@ -33,14 +34,14 @@ namespace ZombieShooterXXL.Management.Waves
         /// <summary>
         /// List of all waves to play for this session.
         /// </summary>
-        private System.Collections.Generic.List<Wave> waves;
+        private List<Wave> waves;
 
         private int currentWaveIndex = -1;
 
         /// <summary>
         /// Keeps track of all spawned groups, to prevent spawning more characters than allowed.
         /// </summary>
-        private System.Collections.Generic.List<Character> spawnedCharacters = new System.Collections.Generic.List<Character>(); 
+        private List<Character> spawnedCharacters = new List<Character>(); 
         private float currentTime;
 
 
@@ -87,7 +88,7 @@ namespace ZombieShooterXXL.Management.Waves
         {
             base.Awake();
 
-            waves = new System.Collections.Generic.List<Wave>();
+            waves = new List<Wave>();
             foreach (Transform child in wavesRoot)
             {
                 var wave = child.GetComponent<Wave>();
@@ -190,8 +191,8 @@ namespace ZombieShooterXXL.Management.Waves
                 // Die unregisters each character, so the list is walked from its end.
                 for (int i = spawnedCharacters.Count - 1; i >= 0; i--)
                 {
-                    var sc = spawnedCharacters[i];
-                    sc.Die();
+                    var character = spawnedCharacters[i];
+                    character.Die();
                 }
             }
 

@@ -49,9 +49,8 @@ namespace ZombieShooterXXL.Props.Barrel {
 		private List<Transform> GetSpawnpoints() {
 			List<Transform> spawnpoints = new List<Transform>();
 
-			var barrelSpawnpoints = barrelSpawnPoints.gameObject;
-			for( int i = 0; i < barrelSpawnpoints.transform.childCount; i++ ) {
-				Transform childTransform = barrelSpawnpoints.transform.GetChild(i);
+			for( int i = 0; i < barrelSpawnPoints.childCount; i++ ) {
+				Transform childTransform = barrelSpawnPoints.GetChild(i);
 				spawnpoints.Add(childTransform);
 			}
 
@@ -66,8 +65,7 @@ namespace ZombieShooterXXL.Props.Barrel {
 			// Instantiate returns Object, hence the cast.
 			var go = (GameObject)Instantiate(barrel, spawnpoint.transform.position, spawnpoint.transform.rotation);
 			var entity = go.GetComponent<Entity>();
-			var onPropDestroy = new Entity.DeathHandler(OnBarrelDestroyed);
-			entity.OnDeath += onPropDestroy;
+			entity.OnDeath += OnBarrelDestroyed;
 
 			go.transform.parent = transform;
 			availableSpawnpoints.Remove(spawnpoint);

@@ -1,3 +1,4 @@
+using UnityEngine;
 using ZombieShooterXXL.GUI.Menus;
 using ZombieShooterXXL.Tools;
 using ZombieShooterXXL.Tools.StateMachine;
@@ -7,15 +8,15 @@ namespace ZombieShooterXXL.Props.Turrets.States {
 	/// A passing state: swaps in the pending weapon, then goes straight to unholstering.
 	/// </summary>
 	public class Holstered : State {
-		public override void Enter( UnityEngine.MonoBehaviour entity ) {
+		public override void Enter( MonoBehaviour entity ) {
 			var turret = (Turret)entity;
 			turret.ActivateWeapon(turret.pendingWeaponId);
 			turret.StateMachine.ChangeState(new Unholstering());
 		}
 
-		public override void Update( UnityEngine.MonoBehaviour entity ) {}
+		public override void Update( MonoBehaviour entity ) {}
 
-		public override void Exit( UnityEngine.MonoBehaviour entity ) {}
+		public override void Exit( MonoBehaviour entity ) {}
 
 		public override bool OnMessage( Message message ) {
 			// Only an unholster message is handled here; anything else goes to the base.

@@ -21,7 +21,6 @@ namespace ZombieShooterXXL.Props.Turrets.States
         public override void Update(MonoBehaviour entity)
         {
             Turret turret = (Turret)entity;
-            float movement = RewiredPlayer.player.GetAxis("MoveY");
 
             // GetButtonDown is true on the pressed frame only, so one press switches one weapon.
             if (RewiredPlayer.player.GetButtonDown("SwitchLeft"))
