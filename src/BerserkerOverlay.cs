@@ -7,7 +7,7 @@ using ZombieShooterXXL.Management;
 using ZombieShooterXXL.Tools;
 
 /// <summary>
-/// Berserker LightOverlay shown at the edges while berserker mode is active.
+/// Overlay shown at the screen edges while berserker mode is active.
 /// </summary>
 public class BerserkerOverlay : GuiComponent
 {

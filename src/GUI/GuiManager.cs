@@ -11,8 +11,7 @@ namespace ZombieShooterXXL.GUI
     public class GuiManager : MonoBehaviour
     {
         /// <summary>
-        /// Filled nowhere in the shown code, so ProcessTouchInput has nothing to walk over unless
-        /// another class adds to it.
+        /// Nothing fills this yet, so ProcessTouchInput has nothing to walk over.
         /// </summary>
         private Dictionary<Touch, GuiComponent> touches = new Dictionary<Touch, GuiComponent>();
         /// <summary>

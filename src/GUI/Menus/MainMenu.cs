@@ -84,8 +84,8 @@ namespace ZombieShooterXXL.GUI.Menus
 		private void OnLevelChanged(int newLevel)
 		{
 			var profile = PlayerProfile.Instance;
-			// The text is read from the profile, not from the argument, e.g. "3/10" for level 3 of
-			// 10.
+			// The text is read from the profile, not from the argument, e.g. "3/20" for level 3 of
+			// 20.
 			this.textLevel.Text = profile.Level + "/" + profile.MaxLevel;
 		}
 

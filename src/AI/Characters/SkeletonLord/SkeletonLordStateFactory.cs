@@ -4,8 +4,8 @@ using ZombieShooterXXL.AI.Characters.SkeletonLord.States;
 namespace ZombieShooterXXL.AI.Characters.SkeletonLord
 {
   /// <summary>
-  /// Only these four states exist for the boss, so asking for any other state, such as Attacking or
-  /// Dying, depends on how the factory handles a missing one.
+  /// Replaces the generic Idling, Walking and Unburrowing with the boss's own and adds
+  /// RangedAttacking; the other generic states, such as Attacking and Dying, stay.
   /// </summary>
   public class SkeletonLordStateFactory : StateFactory
   {

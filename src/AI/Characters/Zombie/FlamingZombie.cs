@@ -16,8 +16,8 @@ namespace ZombieShooterXXL.AI.Characters.Zombie
       if (IsPlayerReached() && !IsDead())
       {
         Player player = Tools.Singleton<Management.GameManager>.Instance.Player;
-        // Integer division: with healthPointsMax 100 this removes 25 per zombie.
-        player.HealthPoints -= player.healthPointsMax / 4; // remove X% PlayerHealth
+        // Integer division: with healthPointsMax 16 this removes 4 per zombie.
+        player.HealthPoints -= player.healthPointsMax / 4; // remove a quarter of the player's health
         // Die marks it dead, so the next Update fails the IsDead test and the damage is applied
         // only once.
         Die();

@@ -117,7 +117,7 @@ namespace ZombieShooterXXL.GUI.Menus.CashShop
         private void UpdateLevel(int newLevel)
         {
             PlayerProfile profile = PlayerProfile.Instance;
-            // Shown as level over maximum, e.g. "7/50".
+            // Shown as level over maximum, e.g. "7/20".
             this.textLevel.Text = newLevel + "/" + profile.MaxLevel;
         }
 

@@ -26,7 +26,7 @@ namespace ZombieShooterXXL.AI.Characters.GenericCharacter.States.Movement
 
       if (debug) Debug.Log("Entered crawling");
 
-      // This is slower than walking (0.3) and running (1.4).
+      // This is faster than walking (0.3) and slower than running (1.4).
       character.MovementSpeed = 0.5f;
       PlayRandomStateAnimation(character);
     }
